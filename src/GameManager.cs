@@ -712,10 +712,12 @@ public class GameManager : MonoBehaviour
 	}
 	
 	public void ShowBanner() {
+		if (!no_ads) ShowApplovinBanner ();
 	}
 	
 	public void HideBanner()
 	{
+		if (!no_ads) HideApplovinBanner ();
 	}
 
 	private void ShowApplovinBanner()
@@ -1106,7 +1108,7 @@ public class GameManager : MonoBehaviour
 
 	public void LoadSavedGame()
 	{
-
+		GPG_CloudSaveSystem.Instance.LoadFromCloud (this);
 	}
 
 	public void ShowSavedGames()

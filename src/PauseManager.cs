@@ -794,6 +794,8 @@ public class PauseManager : MonoBehaviour {
 
         levelHolder.holeexits = CreateLevelObjectsList("Environment/Exit", "exit", rot, 1f, 1f, false);
         levelHolder.holestarts = CreateLevelObjectsList("Environment/Holestart", "start", rot, 1f, 1f, false);
+        UnityEditor.AssetDatabase.CreateAsset(levelHolder, "Assets/Resources/Levels/Level" + Utilz.LevelNumString(GM.currLevel) + ".asset");
+        UnityEditor.AssetDatabase.SaveAssets();
 
 
     }

@@ -143,6 +143,11 @@ public class PlayerHealth : MonoBehaviour
             currentHealth = currentHealth - amount;
             // Set the health bar's value to the current health.
             healthSlider.value = currentHealth;
+            if (currentHealth <= 0 && !isDead)
+            {
+                isDead = true;
+                StartCoroutine(Death(3, enemy));
+            }
 
         }
 

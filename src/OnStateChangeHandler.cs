@@ -1,0 +1,4 @@
+/// <summary>
+/// Listener of GameManager.OnStateChange, raised after each SetGameState.
+/// </summary>
+public delegate void OnStateChangeHandler();
