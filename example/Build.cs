@@ -102,6 +102,11 @@ public static class Build {
 		return a;
 	}
 
+	// A silent sound of that length, so sources that play it are playing for that time.
+	public static AudioClip Clip(string name, float seconds = 1f) {
+		return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
+	}
+
 	// A clip that only carries its length (what BearAttack, WolfAttack and PauseManager read).
 	public static AnimationClip Anim(string name, float length) {
 		AnimationClip c = new AnimationClip();
@@ -127,7 +132,7 @@ public static class Build {
 	public static MusicHandler Music() {
 		if (MusicHandler.Instance != null) return MusicHandler.Instance;
 		GameObject go = new GameObject("Music");
-		AudioSource a = Audio(go);
+		AudioSource a = Audio(go, Clip("music", 120f));
 		a.loop = true;
 		return go.AddComponent<MusicHandler>();
 	}

@@ -46,8 +46,8 @@ public static class LevelScene {
 		// The exit hole: the loader moves it to the level's exit.
 		GameObject exit = B.Obj("HoleExit", Env("Exit"), new Vector3(83.51f, 0f, 11.1f));
 		B.Box(exit, new Vector3(1.5f, 1f, 1.5f), true);
-		B.Audio(exit);
-		B.Audio(exit);
+		B.Audio(exit, B.Clip("hedgehog"));
+		B.Audio(exit, B.Clip("end", 3f));
 		B.Obj("ViewCam", exit.transform, new Vector3(0f, 2f, 3f)).transform.localRotation = Quaternion.Euler(30f, 0f, 0f);
 		GoalManager goal = B.Add<GoalManager>(exit);
 		goal.pullForce = 5f;
@@ -59,7 +59,7 @@ public static class LevelScene {
 		B.Box(player, Vector3.one);
 		B.Add<Animator>(player);
 		B.Audio(player);
-		AudioSource roll = B.Audio(player);
+		AudioSource roll = B.Audio(player, B.Clip("roll"));
 		roll.loop = true;
 		B.Obj("ViewCam", player.transform, new Vector3(0f, 1.2f, 3f));
 		GameObject foodFx = B.Obj("FoodEffect", player.transform);
@@ -67,12 +67,13 @@ public static class LevelScene {
 		B.Audio(foodFx);
 		B.Add<ParticleSystem>(foodFx);
 		FoodEffect foodEffect = B.Add<FoodEffect>(foodFx);
-		foodEffect.sounds = new AudioClip[] { null };
+		foodEffect.sounds = new AudioClip[] { B.Clip("eat1", 0.5f), B.Clip("eat2", 0.5f) };
 		Camera faceCam = B.New<Camera>("FaceCamera", player.transform, Tags.FaceCamera);
 		faceCam.transform.localPosition = new Vector3(0f, 0.8f, 2f);
 		faceCam.transform.localRotation = Quaternion.Euler(10f, 180f, 0f);
 		PlayerHealth health = B.Add<PlayerHealth>(player);
 		health.deathClip = B.Anim("Death", 2f);
+		health.deadSound = B.Clip("dead", 2f);
 
 		// Cameras
 		GameObject cam = B.Obj("Main Camera", null, PlayerStart + new Vector3(-8f, 7f, 0f), "MainCamera");
@@ -283,7 +284,7 @@ public static class LevelScene {
 		ctrl.foodEffect = foodEffect;
 		ctrl.magicPanel = magic;
 		ctrl.rollAudio = roll;
-		ctrl.cameraAudio = B.Audio(cam);
+		ctrl.cameraAudio = B.Audio(cam, B.Clip("shutter", 0.5f));
 	}
 
 	static Collider Border(string tag, Vector3 pos, Vector3 size) {

@@ -1,11 +1,13 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using B = Build;
 
 // Builders of the MainMenu, Comics, Map and GameOver scenes. Each scene keeps the persistent GM and
 // music made by the first scene that ran (B.GM, B.Music make them only once). The scene's controller
 // sits on the object tagged GameController with its HashIDs, as the scripts look it up; buttons and
-// toggles are wired to the scripts' public methods as the inspector wires them.
+// toggles are wired to the scripts' public methods as the inspector wires them. B.Scene makes every
+// object before the first Awake; the controller comes first, so its Start runs first.
 static class SceneParts {
 	public static Camera Cam(Vector3 pos, bool orthographic = false) {
 		Camera c = B.New<Camera>("Main Camera", null, "MainCamera");
@@ -16,6 +18,13 @@ static class SceneParts {
 
 	public static Transform Canvas() {
 		return B.New<Canvas>("Canvas").transform;
+	}
+
+	// A still camera, the UI canvas and its event system.
+	public static Transform Basics() {
+		Cam(new Vector3(0f, 0f, -10f));
+		B.New<EventSystem>("EventSystem");
+		return Canvas();
 	}
 
 	public static GameObject Panel(string name, Transform parent, bool active = false, bool animated = false) {
@@ -47,9 +56,12 @@ public static class MainMenuScene {
 	public static void Build() {
 		GameManager gm = B.GM();
 		B.Music();
-		SceneParts.Cam(new Vector3(0f, 0f, -10f));
-		Transform ui = SceneParts.Canvas();
-		GameObject go = B.Obj("MenuController", null, "GameController", false);
+		B.Scene(() => Objects(gm));
+	}
+
+	static void Objects(GameManager gm) {
+		Transform ui = SceneParts.Basics();
+		GameObject go = B.Obj("MenuController", null, "GameController");
 		B.Add<HashIDs>(go);
 		MenuController mc = B.Add<MenuController>(go);
 		mc.mixer = gm.mixer;
@@ -153,7 +165,6 @@ public static class MainMenuScene {
 		mc.preloadPanel = SceneParts.Panel("PreloadPanel", ui, true);
 		mc.loadingCaption = B.Text("LoadingCaption", mc.preloadPanel.transform);
 		mc.preloadCaption = B.Text("PreloadCaption", mc.preloadPanel.transform);
-		go.SetActive(true);
 	}
 }
 
@@ -161,21 +172,23 @@ public static class ComicsScene {
 	public static void Build() {
 		B.GM();
 		B.Music();
-		SceneParts.Cam(new Vector3(0f, 0f, -10f));
-		Transform ui = SceneParts.Canvas();
-		GameObject go = B.Obj("ComicsController", null, "GameController", false);
+		B.Scene(Objects);
+	}
+
+	static void Objects() {
+		Transform ui = SceneParts.Basics();
+		GameObject go = B.Obj("ComicsController", null, "GameController");
 		B.Add<HashIDs>(go);
 		AudioSource audio = B.Audio(go, AudioClip.Create("comics", 44100 * 47, 1, 44100, false));
 		ComicsController cc = B.Add<ComicsController>(go);
 		cc.preloadPanel = SceneParts.Panel("PreloadPanel", ui);
 		cc.preloadCaption = B.Text("PreloadCaption", cc.preloadPanel.transform);
 		cc.preloadText = B.Text("PreloadText", cc.preloadPanel.transform);
-		go.SetActive(true);
 		audio.Play();	// the comic's own sound plays on awake
 
 		// Nine panels in front of the dark plane; the first two show at once, the rest are switched
 		// on by the timeline. The faded ones carry ObjectFadeOut.
-		GameObject comics = B.Obj("Comics", null, null, false);
+		GameObject comics = B.Obj("Comics");
 		B.Add<Animator>(comics);
 		ComicsAnimation ca = B.Add<ComicsAnimation>(comics);
 		GameObject[] plan = new GameObject[10];
@@ -189,7 +202,6 @@ public static class ComicsScene {
 		B.Add<ObjectFadeOut>(ca.darkPlane);
 		ca.plan1 = plan[1]; ca.plan2 = plan[2]; ca.plan3 = plan[3]; ca.plan4 = plan[4]; ca.plan5 = plan[5];
 		ca.plan6 = plan[6]; ca.plan7 = plan[7]; ca.plan8 = plan[8]; ca.plan9 = plan[9];
-		comics.SetActive(true);
 	}
 }
 
@@ -204,14 +216,19 @@ public static class MapScene {
 	public static void Build() {
 		B.GM();
 		B.Music();
+		B.Scene(Objects);
+	}
+
+	static void Objects() {
 		Transform ui = SceneParts.Canvas();
-		GameObject go = B.Obj("MapController", null, "GameController", false);
+		B.New<EventSystem>("EventSystem");
+		GameObject go = B.Obj("MapController", null, "GameController");
 		B.Add<HashIDs>(go);
 		MapController mc = B.Add<MapController>(go);
 		Font[] f = SceneParts.Fonts();
 		mc.normalFont = f[0]; mc.cnFont = f[1]; mc.jaFont = f[2]; mc.koFont = f[3];
-		mc.fullStar = Star("FullStar", go.transform);
-		mc.emptyStar = Star("EmptyStar", go.transform);
+		mc.fullStar = Star("FullStar");
+		mc.emptyStar = Star("EmptyStar");
 		mc.levelPoints = B.Obj("LevelPoints");
 		mc.mapEnd = B.Obj("MapEnd", null, PointPosition(Points) + new Vector3(6f, 0f, 0f), null, false);
 		B.Add<SpriteRenderer>(mc.mapEnd);
@@ -221,7 +238,6 @@ public static class MapScene {
 		mc.preloadText = B.Text("PreloadText", mc.preloadPanel.transform);
 		B.Button("PlayButton", ui, mc.PlayButtonClicked);
 		B.Button("BackButton", ui, mc.BackButtonClicked);
-		go.SetActive(true);
 
 		// The camera scrolls right of the CameraInvisible marker at the map's left edge.
 		B.Obj("MapLeftEdge", null, new Vector3(-0.5f, 0f, 0f), "CameraInvisible");
@@ -237,17 +253,16 @@ public static class MapScene {
 		B.Add<Cursor>(cursor);
 
 		for (int i = 1; i <= Points; i++) {
-			GameObject p = B.Obj("Level" + i.ToString("00"), mc.levelPoints.transform, PointPosition(i), null, false);
+			GameObject p = B.Obj("Level" + i.ToString("00"), mc.levelPoints.transform, PointPosition(i));
 			B.Add<SpriteRenderer>(p);
 			B.Add<Animator>(p);
-			B.Box(p, new Vector3(1f, 1f, 0.2f));
+			B.Box(p, new Vector3(1f, 1f, 1f));
 			B.Add<TextMesh>(B.Obj("Number", p.transform));
 			B.Add<TextMesh>(B.Obj("Shadow", p.transform));
 			LevelClicker lc = B.Add<LevelClicker>(p);
 			lc.levelNumber = i;
 			lc.mapLock = B.Obj("Lock", p.transform);
 			B.Add<SpriteRenderer>(lc.mapLock);
-			p.SetActive(true);
 		}
 
 		// Walls around the map, then the butterflies that fly inside them and rest on a touch.
@@ -257,7 +272,7 @@ public static class MapScene {
 		Wall("WallLeft", new Vector3(-1f, 0f, 0f), new Vector3(0.2f, 9.2f, 10f));
 		Wall("WallRight", new Vector3(right, 0f, 0f), new Vector3(0.2f, 9.2f, 10f));
 		for (int i = 0; i < 3; i++) {
-			GameObject b = B.Obj("Butterfly", null, new Vector3(5f + i * 12f, 1f - i, -0.5f), "Butterfly", false);
+			GameObject b = B.Obj("Butterfly", null, new Vector3(5f + i * 12f, 1f - i, -0.5f), "Butterfly");
 			Rigidbody r = B.Add<Rigidbody>(b);
 			r.useGravity = false;
 			B.Box(b, new Vector3(0.3f, 0.3f, 0.3f), true);
@@ -266,13 +281,12 @@ public static class MapScene {
 			bm.withPlayer = false;
 			bm.maxIdleSeconds = 3f;
 			bm.velocityMultiplier = 1f;
-			b.SetActive(true);
 		}
 	}
 
-	// Star templates that LevelClicker.DrawStars copies; kept below the map.
-	static Transform Star(string name, Transform parent) {
-		GameObject s = B.Obj(name, parent, new Vector3(0f, -50f, 0f));
+	// The star prefabs that LevelClicker.DrawStars copies.
+	static Transform Star(string name) {
+		GameObject s = Host.Prefab(name);
 		s.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
 		B.Add<SpriteRenderer>(s);
 		return s.transform;
@@ -287,9 +301,12 @@ public static class GameOverScene {
 	public static void Build() {
 		B.GM();
 		B.Music();
-		SceneParts.Cam(new Vector3(0f, 0f, -10f));
-		Transform ui = SceneParts.Canvas();
-		GameObject go = B.Obj("GameOver", null, "GameController", false);
+		B.Scene(Objects);
+	}
+
+	static void Objects() {
+		Transform ui = SceneParts.Basics();
+		GameObject go = B.Obj("GameOver", null, "GameController");
 		B.Add<HashIDs>(go);
 		B.Audio(go);
 		GameOver g = B.Add<GameOver>(go);
@@ -318,6 +335,5 @@ public static class GameOverScene {
 		g.preloadPanel = SceneParts.Panel("PreloadPanel", ui);
 		g.loadingText = B.Text("LoadingText", g.preloadPanel.transform);
 		g.preloadText = B.Text("PreloadText", g.preloadPanel.transform);
-		go.SetActive(true);
 	}
 }

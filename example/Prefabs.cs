@@ -51,21 +51,21 @@ public static class Prefabs {
 
 		t = Trigger(Root("Swamp"), new Vector3(4f, 0.6f, 4f));
 		Build.Audio(t.gameObject);
-		Build.Add<SwampCollision>(t.gameObject);
+		Build.Add<SwampCollision>(t.gameObject).drop = Build.Clip("drop");
 		lc.swamp = t;
 
 		t = Trigger(Root("River"), new Vector3(3f, 0.6f, 12f));
 		Build.Audio(t.gameObject);
-		Build.Add<RiverCollision>(t.gameObject);
+		Build.Add<RiverCollision>(t.gameObject).drop = Build.Clip("drop");
 		lc.river = t;
 
 		lc.shore1 = Shore("Shore1", true);
 		lc.shore2 = Shore("Shore2", false);
 
 		t = Trigger(Root("SpringBoard"), new Vector3(1.5f, 0.5f, 1.5f));
-		Build.Audio(t.gameObject);
 		SpringBoardJump sb = Build.Add<SpringBoardJump>(t.gameObject);
-		sb.jumpSpeed = 12f;
+		Build.Audio(t.gameObject, sb.jumpSound = Build.Clip("jump"));
+		sb.jumpSpeed = 300f;
 		sb.minPlayerVelocity = 1f;
 		lc.springBoard = t;
 
@@ -150,7 +150,9 @@ public static class Prefabs {
 		c.isTrigger = true;
 		c.radius = 1f;
 		c.height = 2f;
-		Build.Audio(t.gameObject).loop = true;
+		AudioSource hum = Build.Audio(t.gameObject, Build.Clip("magic", 2f));
+		hum.loop = true;
+		hum.enabled = false;
 		MagicPlace m = Build.Add<MagicPlace>(t.gameObject);
 		m.magicType = type;
 		m.magicEffect = Build.Obj("Effect", t).gameObject;
@@ -159,9 +161,10 @@ public static class Prefabs {
 	}
 
 	// Animator, agent and patrol on the root; the walking state is the controller's entry state.
-	static Transform Enemy(string name, float speed) {
+	// The bones don't swing here, so a bear's fists wait inside its reach for the player to come.
+	static Transform Enemy(string name, float speed, float reach) {
 		Transform t = Root(name);
-		Build.Box(t.gameObject, new Vector3(3f, 2f, 3f), true);
+		Build.Box(t.gameObject, new Vector3(reach, 2f, reach), true);
 		Build.Add<Animator>(t.gameObject).Play("Walking");
 		Build.Add<NavMeshAgent>(t.gameObject).speed = speed;
 		Build.Audio(t.gameObject);
@@ -170,25 +173,32 @@ public static class Prefabs {
 	}
 
 	static Transform Bear() {
-		Transform t = Enemy("Bear", 2f);
+		Transform t = Enemy("Bear", 2f, 8f);
 		BearAttack a = Build.Add<BearAttack>(t.gameObject);
 		a.strikeClip = Build.Anim("Strike", 1.2f);
 		a.idle2Clip = Build.Anim("Idle2", 0.8f);
+		a.arrgh1 = Build.Clip("arrgh1"); a.arrgh2 = Build.Clip("arrgh2"); a.arrgh3 = Build.Clip("arrgh3");
+		a.confused1 = Build.Clip("confused1"); a.confused2 = Build.Clip("confused2");
 		const string arm = "CTRL_bear_root/Bn_bear_root/Bn_bear_spine/Bn_bear_chest/Bn_bear_{0}_clavicle/Bn_bear_{0}_shoulder/Bn_bear_{0}_ellbow/Bn_bear_{0}_wrist/Bn_bear_{0}_fin2";
 		foreach (string side in new string[] { "L", "R" }) {
 			Transform fist = Build.Path(t, string.Format(arm, side));
-			fist.localPosition = new Vector3(side == "L" ? -0.8f : 0.8f, 1f, 1f);
-			Build.Box(fist.gameObject, new Vector3(1f, 1f, 1f), true);
+			fist.localPosition = new Vector3(side == "L" ? -0.6f : 0.6f, 0.5f, 1.2f);
+			Build.Box(fist.gameObject, new Vector3(1.2f, 1f, 1.2f), true);
 			Build.Audio(fist.gameObject);
-			Build.Add<BearStrike>(fist.gameObject).leftOrRightHand = side == "L";
+			BearStrike s = Build.Add<BearStrike>(fist.gameObject);
+			s.leftOrRightHand = side == "L";
+			s.sound1 = Build.Clip("hit1");
+			s.sound2 = Build.Clip("hit2");
 		}
 		return t;
 	}
 
 	static Transform Wolf() {
-		Transform t = Enemy("Wolf", 3f);
+		Transform t = Enemy("Wolf", 3f, 4f);
 		WolfAttack a = Build.Add<WolfAttack>(t.gameObject);
 		a.biteClip = Build.Anim("Bite", 0.7f);
+		a.attack1 = Build.Clip("growl1");
+		a.attack2 = Build.Clip("growl2");
 		Transform jaw = Build.Path(t, "CTRL_wolf_root/Bn_wolf_root/Bn_wolf_spine/Bn_wolf_neck/Bn_wolf_head/Bn_wolf_jaw/Bn_wolf_jaw_end");
 		jaw.localPosition = new Vector3(0f, 0.5f, 1.2f);
 		Build.Box(jaw.gameObject, new Vector3(0.8f, 0.8f, 0.8f), true);

@@ -16,7 +16,6 @@ public static class Program {
 			if (File.Exists(Path.Combine(d.FullName, "src", "Game.csproj"))) { Application.dataPath = Path.Combine(d.FullName, "src"); break; }
 		if (args.Length > 0 && args[0] == "make-levels") return LevelMaker.MakeAll(Application.dataPath) ? 0 : 1;
 
-		if (args.Length > 0 && args[0] == "all") { AllLevels(); return 0; }
 		string data = Path.Combine(Path.GetTempPath(), "game-start-" + Environment.ProcessId);
 		Scenes.Setup(data);
 		bool ok = Play();
@@ -51,30 +50,6 @@ public static class Program {
 		if (!Step("next", Click("NextButton") && Host.RunUntil(() => Scene(Constants.SCENE_MAP), 15f))) return false;
 		Host.RunSeconds(1f);
 		return Step("map with level 2 open", gm.maxUnlockedLevel == 2 && gm.currLevel == 2);
-	}
-
-	static void AllLevels() {
-		for (int n = 1; n <= 50; n++) {
-			Scenes.Setup(Path.Combine(Path.GetTempPath(), "lvl-all"));
-			Host.LoadScene("Level");
-			GameManager gm = GameManager.Instance;
-			gm.currLevel = n;
-			gm.SetInputType(3);
-			Host.RunSeconds(1f);
-			if (n == 1) { Click("InitControlsPanel/Gyro"); Click("InitControlsPanel/OK"); Host.RunSeconds(4.5f); }
-			else Input.SetMouseButton(0, true);
-			Host.Frame(); Input.SetMouseButton(0, false);
-			Transform p = GameObject.FindGameObjectWithTag("Player").transform;
-			Transform exit = GameObject.Find("Environment/Exit/HoleExit").transform;
-			bool won = Host.RunUntil(() => {
-				if (!p) return true;
-				Vector3 d = exit.position - p.position; d.y = 0; d.Normalize();
-				Input.acceleration = new Vector3(-d.z, d.x, 0f);
-				return gm.gameResult != 0;
-			}, 60f);
-			Console.WriteLine("level " + n + " result " + gm.gameResult + " score " + gm.getLevelScore() + "/" + gm.getTotalLevelScore() + " pos " + (p ? p.position.ToString() : "-") + " exit " + exit.position + " " + string.Join("|", Host.Log.FindAll(l => l.Contains("Exception"))));
-			Input.acceleration = Vector3.zero;
-		}
 	}
 
 	static bool Scene(string name) { return SceneManager.GetActiveScene().name == name; }

@@ -7,7 +7,6 @@ public static class Scenes {
 	public static void Setup(string persistentDataPath = null) {
 		Host.Reset();
 		if (persistentDataPath == null) persistentDataPath = Path.Combine(Path.GetTempPath(), "example-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(persistentDataPath);
 		Application.persistentDataPath = persistentDataPath;
 		Host.RegisterScene(Constants.SCENE_MAIN, MainMenuScene.Build);
 		Host.RegisterScene(Constants.SCENE_INTRO, ComicsScene.Build);
