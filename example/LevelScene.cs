@@ -31,6 +31,7 @@ public static class LevelScene {
 
 	static void Objects() {
 		B.New<EventSystem>("EventSystem");
+		B.New<EventManager>("EventManager");
 		HashIDs hash = B.New<HashIDs>("GameController", null, Tags.gameController);
 
 		B.Box(B.Obj("Ground", null, new Vector3(50f, -0.5f, 12.5f), "Floor"), new Vector3(130f, 1f, 80f));

@@ -272,7 +272,7 @@ public static class MapScene {
 		Wall("WallLeft", new Vector3(-1f, 0f, 0f), new Vector3(0.2f, 9.2f, 10f));
 		Wall("WallRight", new Vector3(right, 0f, 0f), new Vector3(0.2f, 9.2f, 10f));
 		for (int i = 0; i < 3; i++) {
-			GameObject b = B.Obj("Butterfly", null, new Vector3(5f + i * 12f, 1f - i, -0.5f), "Butterfly");
+			GameObject b = B.Obj("Butterfly", null, new Vector3(5f + i * 12f, i == 1 ? -3.2f : 3.2f, -0.5f), "Butterfly");
 			Rigidbody r = B.Add<Rigidbody>(b);
 			r.useGravity = false;
 			B.Box(b, new Vector3(0.3f, 0.3f, 0.3f), true);

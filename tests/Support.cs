@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -25,9 +29,35 @@ public abstract class GameTest : IDisposable {
 		Scenes.Setup(Dir);
 	}
 
+	HttpListener server;
+
+	// Online: a tiny loopback web server that answers every request with "ok".
+	protected void Online() {
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = new HttpListener();
+		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		server.Start();
+		HttpListener s = server;
+		new Thread(() => {
+			try {
+				while (s.IsListening) {
+					HttpListenerContext c = s.GetContext();
+					byte[] b = Encoding.UTF8.GetBytes("ok");
+					c.Response.OutputStream.Write(b, 0, b.Length);
+					c.Response.Close();
+				}
+			} catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		Host.HttpBase = "http://127.0.0.1:" + port;
+	}
+
 	public virtual void Dispose() {
 		Host.Reset();
 		Host.HttpBase = null;
+		if (server != null) server.Close();
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
 	}
 
@@ -53,6 +83,14 @@ public abstract class GameTest : IDisposable {
 	// A tap on the object at that path, then a frame.
 	protected static void Click(string path) {
 		Host.Click(Find(path));
+		Host.Frame();
+	}
+
+	// A key pressed for one frame, then released.
+	protected static void Press(KeyCode key) {
+		Input.SetKey(key, true);
+		Host.Frame();
+		Input.SetKey(key, false);
 		Host.Frame();
 	}
 
