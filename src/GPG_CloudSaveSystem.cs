@@ -47,6 +47,9 @@ public class GPG_CloudSaveSystem {
 				return;
 			}
 			Client.CommitUpdate(meta, update, data, (s, m) => Debug.Log("Cloud save: " + s));
+			// The stored counter tells the next start that the old save is already gone.
+			gameManager.IncrementSaveCounter();
+			PlayerPrefs.SetInt(GameManager.SAVE_COUNTER, gameManager.SaveCounter());
 		});
 	}
 

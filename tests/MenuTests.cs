@@ -314,6 +314,7 @@ public class MenuTests : GameTest {
 		Restart();
 		Host.HttpBase = null;
 		Load(Constants.SCENE_MAIN);
+		Assert.True(GM.oldSaveDeleted);
 		OpenSettings();
 		Click("Canvas/SettingsPanel/LoadSavedGameButton");
 		Assert.Equal(Msg("en", 42), Menu.messageText.text);
