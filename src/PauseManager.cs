@@ -812,6 +812,7 @@ public class PauseManager : MonoBehaviour {
 
         // Start Document
         xmlTextWriter.WriteStartDocument();
+        xmlTextWriter.WriteStartElement("leveldata");
         // Whitespace is written by hand throughout to indent the output; the writer does no
         // formatting of its own.
         xmlTextWriter.WriteWhitespace("\n  ");
@@ -903,6 +904,7 @@ public class PauseManager : MonoBehaviour {
 
         // Start Document
         xmlTextWriter.WriteStartDocument();
+        xmlTextWriter.WriteStartElement("leveldata");
         xmlTextWriter.WriteWhitespace("\n  ");
 
         Rotation rot = new Rotation();

@@ -329,9 +329,9 @@ public class PlayerController : MonoBehaviour {
 		playerHealth.StartCoroutine(playerHealth.DrownInWater(drownDelay));
 	}
 
-	// Pushes a swimming player out over the shore, left or right as the screen shows it.
+	// Pushes a swimming player out over the shore, to the river's left or right.
 	public void moveFromShore(bool left) {
-		Vector3 r = Camera.main.transform.right;
+		Vector3 r = water.transform.right;
 		r.y = 0f;
 		Launch((left ? -r.normalized : r.normalized) * Constants.JUMP_WATER_FORCE + Vector3.up * (Constants.JUMP_WATER_FORCE * 0.5f));
 	}

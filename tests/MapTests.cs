@@ -128,6 +128,18 @@ public class MapTests : GameTest {
 		Assert.Equal(3, flies.Length);
 		float left = GameObject.FindGameObjectWithTag("WallLeft").transform.position.x;
 		float right = GameObject.FindGameObjectWithTag("WallRight").transform.position.x;
+		// A touch makes a butterfly rest where it is.
+		ButterflyMap fly = flies[0];
+		Host.Frame();
+		fly.transform.position = new Vector3(left + 0.15f, 0f, -0.5f);
+		Host.Frames(3);
+		Assert.True(fly.GetComponent<Animator>().GetBool("Idle"));
+		Vector3 rest = fly.transform.position;
+		Host.Frames(10);
+		Assert.Equal(Vector3.zero, fly.GetComponent<Rigidbody>().velocity);
+		Assert.Equal(rest, fly.transform.position);
+
+		// The others fly on, never past the walls.
 		Vector3[] p0 = flies.Select(b => b.transform.position).ToArray();
 		for (int i = 0; i < 1200; i++) {
 			Host.Frame();
@@ -138,14 +150,5 @@ public class MapTests : GameTest {
 			}
 		}
 		Assert.Contains(flies, b => b.transform.position != p0[System.Array.IndexOf(flies, b)]);
-
-		ButterflyMap fly = flies.First(b => b.GetComponent<Rigidbody>().velocity != Vector3.zero);
-		fly.transform.position = new Vector3(left + 0.15f, 0f, -0.5f);
-		Host.Frames(3);
-		Assert.True(fly.GetComponent<Animator>().GetBool("Idle"));
-		Vector3 rest = fly.transform.position;
-		Host.Frames(10);
-		Assert.Equal(Vector3.zero, fly.GetComponent<Rigidbody>().velocity);
-		Assert.Equal(rest, fly.transform.position);
 	}
 }
