@@ -74,6 +74,26 @@ public class LevelTests : GameTest {
 	static bool Near(Vector3 a, Vector3 b, float d = 0.01f) { return Vector3.Distance(a, b) < d; }
 	static bool Same(Quaternion a, Quaternion b) { return Quaternion.Angle(a, b) < 0.1f; }
 
+	// Job 12, over all the level files: each loads with food to eat, and every object type is in some level.
+	[Fact]
+	public void EveryLevelFileLoadsAndTogetherTheyHoldEveryObjectType() {
+		HashSet<string> types = new HashSet<string>();
+		for (int n = 1; n <= GameManager.MAX_LEVEL; n++) {
+			// The map picks the level on the running game after the first.
+			if (n > 1) GM.currLevel = n;
+			Open(n);
+			Assert.Equal(n, GM.currLevel);
+			Assert.True(GM.getTotalLevelScore() > 0, "level " + n);
+			Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
+			using (FileStream f = File.OpenRead(Path.Combine(src, "StreamingAssets", "Level" + Utilz.LevelNumString(n) + ".dat"))) {
+				GameLevelBinHolder level = (GameLevelBinHolder)new BinaryFormatter().Deserialize(f);
+				foreach (FieldInfo fi in typeof(GameLevelBinHolder).GetFields().Where(fi => fi.FieldType == typeof(LevelObject[])))
+					if (((LevelObject[])fi.GetValue(level)).Length > 0) types.Add(fi.Name);
+			}
+		}
+		Assert.Equal(typeof(GameLevelBinHolder).GetFields().Count(fi => fi.FieldType == typeof(LevelObject[])), types.Count);
+	}
+
 	// Job 12
 	[Fact]
 	public void LevelFilePlacesEveryObjectWithItsPoseAndCountsFood() {
