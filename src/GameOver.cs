@@ -168,13 +168,13 @@ public class GameOver : MonoBehaviour
 	
 	/// <summary>
 	/// Retries after a win. CountTo already incremented the level, so it is decremented first to
-	/// reload the level just played.
+	/// reload the level just played (the last level was not incremented).
 	/// </summary>
 	public void ReloadSuccessLevel()
 	{
 		GM.Reset();
 		
-		GM.DecrementLevel();
+		if (GM.currLevel != cLevel) GM.DecrementLevel();
 		preloadPanel.SetActive(true);	// Show loading screen
 		loading = true;
 		async = SceneManager.LoadSceneAsync("Level");
@@ -261,7 +261,9 @@ public class GameOver : MonoBehaviour
 		currScoreCounter = target;
 		SetScore(currScoreCounter);
 		// This runs once per coroutine. The retry button after a win relies on ReloadSuccessLevel
-		// decrementing to undo this increment.
+		// decrementing to undo this increment. The level just beaten is kept first, since the
+		// last level stays current.
+		this.cLevel = GM.currLevel;
 		GM.IncrementLevel();
 		GM.SaveGameToGPGCloud();
 		StartCoroutine(setButtonsActive(0.5f));
@@ -286,7 +288,7 @@ public class GameOver : MonoBehaviour
 		string cLevel = "levelFinished";
 		Analytics.CustomEvent(cLevel, new Dictionary<string, object>
 		{
-			{ "levelNum", GM.currLevel },
+			{ "levelNum", this.cLevel },
 			{ "starsCount", starsCount }
 		});
 		
@@ -319,9 +321,8 @@ public class GameOver : MonoBehaviour
 	
 	void SetBeatEvents()
 	{
-		// The level number was already incremented above, so subtracting one gives the level just
-		// beaten. Levels outside 1 to 50 send no beat event and no achievement.
-		cLevel = GM.currLevel-1;
+		// cLevel is the level just beaten, kept before the increment above. Levels outside 1 to 50
+		// send no beat event and no achievement.
 		
 		if(cLevel == 1)				// beat first level
 		{

@@ -29,12 +29,12 @@ public class SpringBoardJump : MonoBehaviour {
 
 		// Velocity components round to whole units, so under 1.5 never count as wrong direction.
 		// Example: forward.x 0.3 and velocity.x -4 give signs +1 and -1, so the jump is rejected.
-		if ((Mathf.Round(playerControl.getVelocity().x) > 1)
+		if ((Mathf.Abs(Mathf.Round(playerControl.getVelocity().x)) > 1)
 		    	&& (Mathf.Sign (Mathf.Round (transform.forward.x * 10) / 10) != Mathf.Sign (Mathf.Round (playerControl.getVelocity().x * 10) / 10))) {
 			Debug.Log ("WRONG DIRECTION!!!");
 			// triggered stays set, so a rejected approach needs an exit before it can retry.
 			return;
-		} else if ((Mathf.Round(playerControl.getVelocity().z) > 1)
+		} else if ((Mathf.Abs(Mathf.Round(playerControl.getVelocity().z)) > 1)
 		       	&& (Mathf.Sign (Mathf.Round (transform.forward.z * 10) / 10) != Mathf.Sign (Mathf.Round (playerControl.getVelocity().z * 10) / 10))) {
 			Debug.Log ("WRONG DIRECTION!!!");
 			return;

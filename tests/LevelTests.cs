@@ -323,6 +323,16 @@ public class LevelTests : GameTest {
 		Host.RunSeconds(1f);
 		Assert.True(Logged("WRONG DIRECTION!!!"));
 		Assert.False(pc.flying);
+
+		// Turned round, the board also sends back a player whose speed runs the negative way.
+		Input.acceleration = Vector3.zero;
+		Host.Log.Clear();
+		board.Rotate(0f, 180f, 0f);
+		Put(board.position + board.forward * 3f);
+		Input.acceleration = tilt;
+		Host.RunSeconds(1f);
+		Assert.True(Logged("WRONG DIRECTION!!!"));
+		Assert.False(pc.flying);
 	}
 
 	// Job 19

@@ -51,7 +51,7 @@ public class ResultsTests : GameTest {
 		Assert.True(over.nextButton.gameObject.activeSelf && over.reloadButton.gameObject.activeSelf);
 		Assert.Equal(2, GM.currLevel);
 		Assert.Equal(2, GM.maxUnlockedLevel);
-		Assert.Contains("Analytics: levelFinished {levelNum=2, starsCount=3}", Host.Log);
+		Assert.Contains("Analytics: levelFinished {levelNum=1, starsCount=3}", Host.Log);
 		Assert.True(Logged("Analytics: beatLevel_1 "));
 		Assert.Equal(100.0, PlayGamesPlatform.Instance.Achievements["ACHIEVEMENT_ID_LEVEL_1"]);
 
@@ -204,5 +204,21 @@ public class ResultsTests : GameTest {
 		Assert.Equal(50, PlayerPrefs.GetInt(GameManager.MAX_UNLOCKED_LEVEL));
 		gm.DecrementLevel();
 		Assert.Equal(49, gm.currLevel);
+	}
+
+	// The last level stays current once beaten: its own events and achievement, and retry plays it again.
+	[Fact]
+	public void BeatingTheLastLevelCountsAsIt() {
+		Load(Constants.SCENE_MAIN);
+		Click("Canvas/GPlayButton");
+		GM.currLevel = GM.maxUnlockedLevel = 50;
+		Victory(90, 90);
+		Assert.Equal(50, GM.currLevel);
+		Assert.Contains("Analytics: levelFinished {levelNum=50, starsCount=3}", Host.Log);
+		Assert.True(Logged("Analytics: beatLevel_50 "));
+		Assert.False(Logged("Analytics: beatLevel_49 "));
+		Assert.True(PlayGamesPlatform.Instance.Achievements.ContainsKey("ACHIEVEMENT_ID_LEVEL_50"));
+		Click("Canvas/VictoryScreen/RetryButton");
+		Assert.Equal(50, GM.currLevel);
 	}
 }
