@@ -22,7 +22,7 @@ public static class AdBuddizManager {
 }
 
 public static class AdBuddizBinding {
-	public enum ABLogLevel { Info, Error, Silent }
+	public enum ABLogLevel { Info, Error }
 
 	public static void SetLogLevel(ABLogLevel level) {
 		AdBuddizManager.S.logLevel = level;

@@ -33,10 +33,6 @@ namespace GooglePlayGames {
 		public bool authenticated { get; internal set; }
 		public string userName { get { return authenticated ? "Local Player" : ""; } }
 		public string id { get { return authenticated ? "local-" + Environment.UserName : ""; } }
-
-		public void Authenticate(Action<bool> callback) {
-			PlayGamesPlatform.Instance.Authenticate(this, callback);
-		}
 	}
 
 	public class PlayGamesPlatform : ISocialPlatform {

@@ -10,13 +10,13 @@ using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 
 namespace GooglePlayGames.BasicApi {
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadCacheOrNetwork }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame {
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged, UseManual, UseLastKnownGood, UseMostRecentlySaved }
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, InternalError = -1, TimeoutError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
+	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3, BadInputError = -4 }
+	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, AuthenticationError = -3 }
 
 	public interface ISavedGameMetadata {
 		bool IsOpen { get; }
@@ -35,11 +35,6 @@ namespace GooglePlayGames.BasicApi.SavedGame {
 
 			public Builder WithUpdatedDescription(string description) {
 				this.description = description;
-				return this;
-			}
-
-			public Builder WithUpdatedPlayedTime(TimeSpan playedTime) {
-				this.playedTime = playedTime;
 				return this;
 			}
 

@@ -9,22 +9,19 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute;
+		public float pitch = 1f;
+		public bool loop;
 		public float time;
-		bool playing, paused;
+		bool playing;
 
-		public bool isPlaying { get { return playing && !paused; } }
+		public bool isPlaying { get { return playing; } }
 
 		public void Play() {
 			if (clip == null) return;
 			playing = true;
-			paused = false;
 			time = 0f;
 		}
-		public void Stop() { playing = paused = false; time = 0f; }
-		public void Pause() { paused = playing; }
-		public void UnPause() { paused = false; }
+		public void Stop() { playing = false; time = 0f; }
 
 		// Audio plays in real time, so pausing the game's time does not hold it.
 		void Update() {

@@ -12,10 +12,8 @@ namespace UnityEngine {
 
 		public void Call(string methodName, params object[] args) { Note(methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { Note(methodName, args); return Result<T>(methodName); }
-		public void CallStatic(string methodName, params object[] args) { Note(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { Note(methodName, args); return Result<T>(methodName); }
 		public T GetStatic<T>(string fieldName) { Note(fieldName, null); return Result<T>(fieldName); }
-		public void SetStatic<T>(string fieldName, T val) { Note(fieldName, new object[] { val }); }
 		public void Dispose() { }
 		public override string ToString() { return className; }
 

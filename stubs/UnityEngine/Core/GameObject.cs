@@ -1,10 +1,10 @@
 // Stand-in for Unity's GameObject: name, tag, layer, active state, its components (the Transform
-// first), lookups by path and tag, and SendMessage/BroadcastMessage.
+// first), lookups by path and tag, and SendMessage.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { RequireReceiver }
 
 	public class GameObject : Object {
 		internal List<Component> components = new List<Component>();
@@ -18,9 +18,6 @@ namespace UnityEngine {
 			t.hGo = this;
 			components.Add(t);
 			Host.objects.Add(this);
-		}
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
@@ -40,7 +37,6 @@ namespace UnityEngine {
 			active = value;
 			Host.Changed(this, was);
 		}
-		public bool CompareTag(string t) { return tagName == t; }
 
 		public Component AddComponent(Type type) {
 			if (typeof(Transform).IsAssignableFrom(type)) {
@@ -101,18 +97,11 @@ namespace UnityEngine {
 			return default(T);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			bool got = false;
 			foreach (Component c in components.ToArray()) got |= Host.Message(c, methodName, value);
 			if (!got && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			bool got = false;
-			foreach (Component c in GetComponentsInChildren<Component>()) got |= Host.Message(c, methodName, value);
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name) {
@@ -127,7 +116,6 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) {
 			foreach (GameObject g in Host.objects) if (!g.hDead && g.tagName == tag && g.activeInHierarchy) return g;
 			return null;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop, driven by the host: frames with time, fixed steps and physics,
-// the message methods (found by name, public or private), coroutines, Invoke, end-of-frame Destroy
+// the message methods (found by name, public or private), coroutines, end-of-frame Destroy
 // and scene loads; also taps (Click), the log and the test reset.
 using System;
 using System.Collections;
@@ -11,8 +11,6 @@ namespace UnityEngine {
 	public interface IHostClickable { void HostClick(); }
 
 	public static class Host {
-		internal class Call { internal MonoBehaviour owner; internal string method; internal double at; internal float rate; }
-
 		public static List<string> Log = new List<string>();
 		public static string HttpBase;
 		public static bool Echo;
@@ -20,7 +18,6 @@ namespace UnityEngine {
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<Call> invokes = new List<Call>();
 		internal static List<AsyncOperation> loads = new List<AsyncOperation>();
 		internal static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static int pendingScene = -1;
@@ -33,7 +30,7 @@ namespace UnityEngine {
 				g.hDead = true;
 				foreach (Component c in g.components) c.hDead = true;
 			}
-			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear(); scenes.Clear();
+			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); loads.Clear(); scenes.Clear();
 			pendingScene = -1; activeScene = new Scene(); inFrame = false;
 			PlayerPrefs.Flush();
 			PlayerPrefs.Forget();
@@ -60,7 +57,6 @@ namespace UnityEngine {
 			pendingDestroy.RemoveAll(p => p.Key.hDead);
 			objects.RemoveAll(o => o.hDead);
 			activeScene = new Scene(scenes[index].Key, index);
-			Time.levelLoad = Time.t;
 			scenes[index].Value();
 		}
 
@@ -92,12 +88,6 @@ namespace UnityEngine {
 			StartPass();
 			Each("Update");
 			foreach (Coroutine c in coroutines.ToArray()) if (c.lastStep != Time.frameCount && Ready(c)) Step(c);
-			foreach (Call i in invokes.ToArray()) {
-				if (i.owner.hDead) { invokes.Remove(i); continue; }
-				if (Time.t < i.at || !i.owner.hGo.activeInHierarchy) continue;
-				if (i.rate > 0f) i.at += i.rate; else invokes.Remove(i);
-				Message(i.owner, i.method, null);
-			}
 			Each("LateUpdate");
 			foreach (Coroutine c in coroutines.ToArray()) if (c.wait is WaitForEndOfFrame && Alive(c)) Step(c);
 			coroutines.RemoveAll(c => c.done);
@@ -222,7 +212,7 @@ namespace UnityEngine {
 					if (c.hStarted || !c.hAwake || !Enabled(c) || !g.activeInHierarchy) continue;
 					c.hStarted = true;
 					var e = Send(c, "Start") as IEnumerator;
-					if (e != null && c is MonoBehaviour) StartCo((MonoBehaviour)c, e, "Start");
+					if (e != null && c is MonoBehaviour) StartCo((MonoBehaviour)c, e);
 				}
 			}
 		}
@@ -239,19 +229,16 @@ namespace UnityEngine {
 			foreach (Object c in Live(typeof(Component))) Send(c, msg);
 		}
 
-		internal static Coroutine StartCo(MonoBehaviour owner, IEnumerator routine, string method) {
+		internal static Coroutine StartCo(MonoBehaviour owner, IEnumerator routine) {
 			if (!owner.hGo.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, first = routine, method = method };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-		internal static void StopCo(MonoBehaviour owner, Predicate<Coroutine> which) {
-			foreach (Coroutine c in coroutines) if (c.owner == owner && which(c)) c.done = true;
 		}
 		static bool Alive(Coroutine c) {
 			if (!c.done && (c.owner.hDead || !c.owner.hGo.activeInHierarchy)) c.done = true;

@@ -57,7 +57,6 @@ namespace UnityEngine {
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return P.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (P.Remove(key)) dirty = true; }
-		public static void DeleteAll() { P.Clear(); dirty = true; }
 		public static void Save() { Flush(); }
 	}
 }

@@ -7,10 +7,7 @@ using System.Text;
 namespace UnityEngine {
 	public class TextAsset : Object {
 		readonly byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
 		public override string ToString() { return text; }
 	}
@@ -29,8 +26,6 @@ namespace UnityEngine {
 	public static class Resources {
 		static readonly string[] textKinds = { ".txt", ".xml", ".bytes", ".json", ".csv", ".html", ".htm", ".yaml" };
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance) {
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			foreach (string ext in textKinds) {

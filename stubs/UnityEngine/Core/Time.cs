@@ -1,12 +1,12 @@
 // Stand-in for Unity's Time: advanced only by the host loop (Host.Frame), never read from the clock.
 namespace UnityEngine {
 	public static class Time {
-		internal static double t, real, fixedT, levelLoad;
+		internal static double t, real, fixedT;
 		internal static bool inFixed;
 		static float dt, udt, scale = 1f;
 
 		internal static void Reset() {
-			t = real = fixedT = levelLoad = 0;
+			t = real = fixedT = 0;
 			dt = udt = 0f; scale = 1f; frameCount = 0; fixedDeltaTime = 0.02f; inFixed = false;
 		}
 		internal static void Advance(float step) {
@@ -20,10 +20,8 @@ namespace UnityEngine {
 		public static float time { get { return (float)(inFixed ? fixedT : t); } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
 		public static float unscaledDeltaTime { get { return udt; } }
-		public static float unscaledTime { get { return (float)real; } }
 		public static float realtimeSinceStartup { get { return (float)real; } }
 		public static float fixedTime { get { return (float)fixedT; } }
-		public static float timeSinceLevelLoad { get { return (float)(t - levelLoad); } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return scale; } set { scale = value; } }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Transform and RectTransform: the object hierarchy, local position, rotation
 // and scale, and the world values worked out through the parents.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -27,7 +26,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public Vector3 position {
 			get { return par == null ? lp : par.TransformPoint(lp); }
 			set { lp = par == null ? value : par.InverseTransformPoint(value); }
@@ -43,7 +41,6 @@ namespace UnityEngine {
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) {
 			if ((object)p == par) return;
 			bool was = hGo.activeInHierarchy;
@@ -72,15 +69,6 @@ namespace UnityEngine {
 			return t;
 		}
 		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
-		public int GetSiblingIndex() { return par == null ? 0 : par.kids.IndexOf(this); }
-		public void SetSiblingIndex(int index) {
-			if (par == null) return;
-			par.kids.Remove(this);
-			par.kids.Insert(Math.Max(0, Math.Min(index, par.kids.Count)), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform k in kids.ToArray()) k.SetParent(null); }
 
 		public Vector3 TransformPoint(Vector3 p) {
 			p = lp + lr * Vector3.Scale(ls, p);
@@ -91,7 +79,6 @@ namespace UnityEngine {
 			return Div(Quaternion.Inverse(lr) * (p - lp), ls);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		static Vector3 Div(Vector3 a, Vector3 b) {
 			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
 		}
@@ -99,10 +86,8 @@ namespace UnityEngine {
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
 			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulers), relativeTo); }
 		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
 		void Turn(Quaternion q, Space relativeTo) {
 			if (relativeTo == Space.Self) lr = lr * q;
 			else rotation = q * rotation;
@@ -111,13 +96,6 @@ namespace UnityEngine {
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 	}
 
@@ -130,10 +108,6 @@ namespace UnityEngine {
 			var r = o as RectTransform;
 			if (r == null) return;
 			sizeDelta = r.sizeDelta; pivot = r.pivot; anchorMin = r.anchorMin; anchorMax = r.anchorMax;
-		}
-		public Vector2 anchoredPosition {
-			get { return new Vector2(localPosition.x, localPosition.y); }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 		public Rect rect {
 			get {

@@ -5,14 +5,12 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 
 namespace UnityEngine {
 	public class AsyncOperation : YieldInstruction {
 		internal int startFrame, scene = -1;
 		internal bool done;
 		public bool allowSceneActivation = true;
-		public int priority;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : Math.Min(0.9f, (Time.frameCount - startFrame) * 0.3f); } }
 	}
@@ -24,7 +22,6 @@ namespace UnityEngine {
 		readonly string failure;
 
 		public WWW(string url) {
-			this.url = url;
 			doneFrame = Time.frameCount + 2;
 			try { data = Fetch(url); } catch (Exception e) { failure = e.Message; }
 		}
@@ -48,13 +45,10 @@ namespace UnityEngine {
 			return File.ReadAllBytes(path);
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return Time.frameCount >= doneFrame; } }
-		public float progress { get { return isDone ? 1f : 0.5f * (2 - (doneFrame - Time.frameCount)); } }
 		public string error { get { return isDone ? failure : null; } }
 		public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
-		public string text { get { return new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'); } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public void Dispose() { data = null; }
 	}

@@ -3,12 +3,7 @@ namespace UnityEngine.EventSystems {
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public abstract class UIBehaviour : MonoBehaviour {
 		public virtual bool IsActive() { return isActiveAndEnabled; }
@@ -23,10 +18,7 @@ namespace UnityEngine.EventSystems {
 	}
 
 	public class PointerEventData : BaseEventData {
-		public enum InputButton { Left, Right, Middle }
-		public Vector2 position, delta, pressPosition;
-		public int pointerId;
-		public InputButton button;
+		public Vector2 position;
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 }

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 namespace UnityEngine.Events {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	public abstract class UnityEventBase<D> where D : System.Delegate {
 		protected readonly List<D> calls = new List<D>();
 		public void AddListener(D call) { calls.Add(call); }
 		public void RemoveListener(D call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		protected D[] Calls() { return calls.ToArray(); }
 	}
 

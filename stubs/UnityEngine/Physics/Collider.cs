@@ -23,13 +23,6 @@ namespace UnityEngine {
 		internal override Vector3 Size { get { return size; } }
 	}
 
-	public class SphereCollider : Collider {
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		internal override Vector3 Center { get { return center; } }
-		internal override Vector3 Size { get { return Vector3.one * (2f * radius); } }
-	}
-
 	public class CapsuleCollider : Collider {
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f, height = 2f;
@@ -42,9 +35,5 @@ namespace UnityEngine {
 				return s;
 			}
 		}
-	}
-
-	public class MeshCollider : Collider {
-		public bool convex;
 	}
 }

@@ -6,12 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public struct RaycastHit {
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics {
@@ -115,14 +111,6 @@ namespace UnityEngine {
 			b.velocity = v;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask);
-		}
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
-			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
 			hitInfo = new RaycastHit();
 			Vector3 d = direction.normalized;
@@ -141,11 +129,9 @@ namespace UnityEngine {
 					far = Math.Min(far, t1);
 				}
 				if (axis < 0 || near > far || near < 0f || near > nearest) continue;
-				Vector3 n = Vector3.zero;
-				n[axis] = d[axis] > 0f ? -1f : 1f;
 				nearest = near;
 				found = true;
-				hitInfo = new RaycastHit { point = origin + d * near, normal = n, distance = near, collider = c.c };
+				hitInfo = new RaycastHit { collider = c.c };
 			}
 			return found;
 		}

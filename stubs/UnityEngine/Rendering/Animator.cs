@@ -7,13 +7,10 @@ namespace UnityEngine {
 	}
 
 	public struct AnimatorStateInfo {
-		internal int fullHash, shortHash;
+		internal int shortHash;
 		internal float time;
-		public int fullPathHash { get { return fullHash; } }
 		public int shortNameHash { get { return shortHash; } }
-		public float normalizedTime { get { return time; } }
 		public float length { get { return 1f; } }
-		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == fullHash || h == shortHash; }
 	}
 
 	public class Animator : Behaviour {
@@ -44,26 +41,14 @@ namespace UnityEngine {
 		}
 		float Get(int id) { float v; P.TryGetValue(id, out v); return v; }
 
-		public void SetFloat(int id, float value) { P[id] = value; }
-		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-		public float GetFloat(int id) { return Get(id); }
-		public float GetFloat(string name) { return Get(StringToHash(name)); }
-		public void SetInteger(int id, int value) { P[id] = value; }
-		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-		public int GetInteger(int id) { return (int)Get(id); }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public void SetBool(int id, bool value) { P[id] = value ? 1f : 0f; }
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
 		public bool GetBool(int id) { return Get(id) != 0f; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public void SetTrigger(int id) { SetBool(id, true); }
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void ResetTrigger(int id) { SetBool(id, false); }
-		public void ResetTrigger(string name) { SetBool(name, false); }
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) {
 			int dot = stateName.LastIndexOf('.');
-			state.fullHash = StringToHash(dot < 0 ? "Base Layer." + stateName : stateName);
 			state.shortHash = StringToHash(stateName.Substring(dot + 1));
 			state.time = normalizedTime;
 		}
@@ -71,10 +56,9 @@ namespace UnityEngine {
 			string n;
 			lock (names) names.TryGetValue(stateNameHash, out n);
 			if (n != null) Play(n, layer, normalizedTime);
-			else { state.fullHash = state.shortHash = stateNameHash; state.time = normalizedTime; }
+			else { state.shortHash = stateNameHash; state.time = normalizedTime; }
 		}
 		// The fade is not blended: the new state starts at once.
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1) { Play(stateName, layer); }
 		public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1) { Play(stateHashName, layer); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Camera and GeometryUtility: real projection maths and frustum planes; rendering draws nothing.
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public bool orthographic;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
@@ -38,19 +38,6 @@ namespace UnityEngine {
 			Vector3 v = WorldToViewportPoint(p);
 			Rect r = pixelRect;
 			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 s) {
-			Rect r = pixelRect;
-			float hy = orthographic ? orthographicSize : s.z * TanHalf;
-			Vector3 v = new Vector3(((s.x - r.x) / r.width * 2f - 1f) * hy * aspect, ((s.y - r.y) / r.height * 2f - 1f) * hy, s.z);
-			return transform.position + transform.rotation * v;
-		}
-
-		public Ray ScreenPointToRay(Vector3 s) {
-			Vector3 o = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
-			Vector3 d = orthographic ? transform.forward : ScreenToWorldPoint(new Vector3(s.x, s.y, 1f)) - transform.position;
-			return new Ray(o, d);
 		}
 	}
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Shader : Object {
-		public static Shader Find(string name) { return new Shader { name = name }; }
 		public static int PropertyToID(string name) { return Animator.StringToHash(name); }
 	}
 
@@ -23,13 +22,10 @@ namespace UnityEngine {
 
 		public Color color { get { return GetColor(colorId); } set { SetColor(colorId, value); } }
 
-		public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 		public void SetFloat(int nameID, float value) { floats[nameID] = value; }
 		public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
 		public float GetFloat(int nameID) { float v; floats.TryGetValue(nameID, out v); return v; }
-		public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
 		public void SetColor(int nameID, Color value) { colors[nameID] = value; }
-		public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
 		public Color GetColor(int nameID) { Color c; return colors.TryGetValue(nameID, out c) ? c : Color.white; }
 	}
 }

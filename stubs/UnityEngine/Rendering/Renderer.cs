@@ -48,7 +48,6 @@ namespace UnityEngine {
 
 	public class SpriteRenderer : Renderer {
 		public Sprite sprite;
-		public Color color = Color.white;
 		protected override Bounds localBounds { get { return sprite != null ? sprite.bounds : base.localBounds; } }
 	}
 
@@ -96,6 +95,5 @@ namespace UnityEngine {
 
 	public class TextMesh : Component {
 		public string text;
-		public Color color = Color.white;
 	}
 }

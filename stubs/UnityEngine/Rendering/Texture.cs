@@ -2,7 +2,7 @@
 using System.IO;
 
 namespace UnityEngine {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Texture : Object {
 		protected Color[] pixels = new Color[0];
@@ -18,25 +18,18 @@ namespace UnityEngine {
 	public class RenderTexture : Texture {
 		public static RenderTexture active;
 		public RenderTexture(int width, int height, int depth) { Allocate(width, height); }
-		public void Release() { }
 	}
 
 	// Pixel rows run bottom to top, as in Unity.
 	public class Texture2D : Texture {
-		public TextureFormat format { get; private set; }
-
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) {
 			Allocate(width, height);
-			format = textureFormat;
 		}
 
 		public void SetPixel(int x, int y, Color color) {
 			if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
 		}
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
-		public void Apply() { }
 
 		// Copies from the active render texture; with none active the screen, which holds nothing drawn.
 		public void ReadPixels(Rect source, int destX, int destY) {
@@ -65,7 +58,6 @@ namespace UnityEngine {
 			try { img = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
 			catch (System.Exception) { return false; }
 			Allocate(img.Width, img.Height);
-			format = TextureFormat.RGBA32;
 			for (int y = 0; y < height; y++)
 				for (int x = 0; x < width; x++) {
 					int o = ((height - 1 - y) * width + x) * 4;
@@ -78,16 +70,11 @@ namespace UnityEngine {
 	}
 
 	public class Sprite : Object {
-		public Texture2D texture;
 		public Rect rect;
 		public Vector2 pivot;
 		public float pixelsPerUnit = 100f;
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) {
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-		}
-
-		// Create takes the pivot as a fraction of the rect; pivot keeps it in pixels, as in Unity.
+		// pivot is in pixels, as in Unity.
 		public Bounds bounds {
 			get {
 				Vector3 size = new Vector3(rect.width, rect.height, 0f) / pixelsPerUnit;
@@ -97,7 +84,6 @@ namespace UnityEngine {
 	}
 
 	public class Font : Object {
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 }

@@ -2,20 +2,15 @@
 // index = registration order); a load happens at the end of the frame, destroying every object
 // not kept by DontDestroyOnLoad, then running the builder; async loads report progress over frames.
 namespace UnityEngine.SceneManagement {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene {
 		readonly string sceneName;
 		readonly int index;
 		internal Scene(string name, int buildIndex) { sceneName = name; index = buildIndex + 1; }
 		public string name { get { return sceneName; } }
 		public int buildIndex { get { return index - 1; } }
-		public bool isLoaded { get { return index > 0; } }
-		public bool IsValid() { return index > 0; }
 	}
 
 	public static class SceneManager {
-		public static int sceneCountInBuildSettings { get { return Host.scenes.Count; } }
 		public static Scene GetActiveScene() { return Host.activeScene; }
 
 		static int Index(string name) {

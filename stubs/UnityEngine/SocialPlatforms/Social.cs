@@ -7,9 +7,6 @@ using UnityEngine.SocialPlatforms;
 namespace UnityEngine.SocialPlatforms {
 	public interface ILocalUser {
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
-		void Authenticate(Action<bool> callback);
 	}
 
 	public interface ISocialPlatform {
@@ -22,9 +19,6 @@ namespace UnityEngine.SocialPlatforms {
 	public class Local : ISocialPlatform, ILocalUser {
 		public ILocalUser localUser { get { return this; } }
 		public bool authenticated { get { return false; } }
-		public string userName { get { return ""; } }
-		public string id { get { return ""; } }
-		public void Authenticate(Action<bool> callback) { Authenticate(this, callback); }
 
 		public void Authenticate(ILocalUser user, Action<bool> callback) {
 			Debug.Log("Social: no sign-in service on the local platform");

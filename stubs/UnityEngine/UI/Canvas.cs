@@ -5,8 +5,7 @@ namespace UnityEngine {
 	public class Canvas : Behaviour { }
 
 	public class CanvasGroup : Behaviour {
-		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+		public bool interactable = true, ignoreParentGroups;
 	}
 }
 

@@ -4,9 +4,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI {
 	public abstract class Graphic : UIBehaviour {
 		public Color color = Color.white;
-		public bool raycastTarget = true;
-		public Material material;
-		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 
 	public abstract class MaskableGraphic : Graphic { }
@@ -14,7 +11,6 @@ namespace UnityEngine.UI {
 	public class Text : MaskableGraphic {
 		public string text = "";
 		public Font font;
-		public int fontSize = 14;
 	}
 
 	public class Image : MaskableGraphic {
@@ -25,6 +21,5 @@ namespace UnityEngine.UI {
 
 	public class RawImage : MaskableGraphic {
 		public Texture texture;
-		public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine.UI {
 	public class Selectable : UIBehaviour {
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 
 		// Off when a CanvasGroup above says so, as in Unity.
 		public virtual bool IsInteractable() {
