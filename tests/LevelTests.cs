@@ -310,6 +310,10 @@ public class LevelTests : GameTest {
 		Vector3 ahead = Vector3.ProjectOnPlane(cam.forward + cam.up, Vector3.up).normalized;
 		// The phone tilted so that the player rolls along the board's forward.
 		Vector3 tilt = new Vector3(Vector3.Dot(board.forward, cam.right), Vector3.Dot(board.forward, ahead), 0f);
+		// Too slow: no launch.
+		Put(board.position);
+		Host.RunSeconds(0.5f);
+		Assert.False(pc.flying);
 		Put(board.position - board.forward * 3f);
 		Input.acceleration = tilt;
 		Assert.True(Until(() => pc.flying, 3f));
@@ -330,6 +334,17 @@ public class LevelTests : GameTest {
 		board.Rotate(0f, 180f, 0f);
 		Put(board.position + board.forward * 3f);
 		Input.acceleration = tilt;
+		Host.RunSeconds(1f);
+		Assert.True(Logged("WRONG DIRECTION!!!"));
+		Assert.False(pc.flying);
+
+		// Turned across, the x check turns the wrong way back as well.
+		Input.acceleration = Vector3.zero;
+		Host.Log.Clear();
+		board.Rotate(0f, 90f, 0f);
+		Vector3 tiltX = new Vector3(Vector3.Dot(board.forward, cam.right), Vector3.Dot(board.forward, ahead), 0f);
+		Put(board.position + board.forward * 3f);
+		Input.acceleration = -tiltX;
 		Host.RunSeconds(1f);
 		Assert.True(Logged("WRONG DIRECTION!!!"));
 		Assert.False(pc.flying);
@@ -493,6 +508,9 @@ public class LevelTests : GameTest {
 		Put(fir.position + new Vector3(5f, 0f, 0f));
 		Assert.True(fir.GetComponent<Animator>().GetBool(Hash.visibleBool));
 		Assert.True(fir.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).shortNameHash == Hash.treeAppearState);
+		Put(fir.position + new Vector3(1.1f, 0f, 0f));
+		Assert.False(fir.GetComponent<Animator>().GetBool(Hash.visibleBool));
+		Put(fir.position + new Vector3(5f, 0f, 0f));
 
 		GameObject fadeIn = Thing<MeshRenderer>("FadeIn").gameObject, fadeOut = Thing<MeshRenderer>("FadeOut").gameObject;
 		fadeIn.AddComponent<ObjectFadeIn>().FadeIn();

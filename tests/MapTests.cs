@@ -97,6 +97,11 @@ public class MapTests : GameTest {
 		Host.RunSeconds(1f);
 		float x = cam.position.x;
 		Assert.True(x < start);
+		// Let go: the map stops where it is.
+		pad.OnPointerUp(new PointerEventData(EventSystem.current));
+		Host.RunSeconds(0.5f);
+		Assert.Equal(x, cam.position.x, 3);
+		Drag(pad, 100f);
 		Host.RunSeconds(60f);
 		float leftEnd = cam.position.x;
 		Assert.True(leftEnd < x && leftEnd > MapScene.PointPosition(1).x - 10f);
