@@ -309,45 +309,37 @@ public class LevelTests : GameTest {
 		Transform board = Obj("SpringBoards"), cam = Camera.main.transform;
 		Vector3 ahead = Vector3.ProjectOnPlane(cam.forward + cam.up, Vector3.up).normalized;
 		// The phone tilted so that the player rolls along the board's forward.
-		Vector3 tilt = new Vector3(Vector3.Dot(board.forward, cam.right), Vector3.Dot(board.forward, ahead), 0f);
+		Vector3 Along() { return new Vector3(Vector3.Dot(board.forward, cam.right), Vector3.Dot(board.forward, ahead), 0f); }
+		// Rolling at the board from its front, against its forward: turned back, no launch.
+		void TurnedBack() {
+			Input.acceleration = Vector3.zero;
+			Host.Log.Clear();
+			Put(board.position + board.forward * 3f);
+			Input.acceleration = -Along();
+			Host.RunSeconds(1f);
+			Assert.True(Logged("WRONG DIRECTION!!!"));
+			Assert.False(pc.flying);
+		}
 		// Too slow: no launch.
 		Put(board.position);
 		Host.RunSeconds(0.5f);
 		Assert.False(pc.flying);
 		Put(board.position - board.forward * 3f);
-		Input.acceleration = tilt;
+		Input.acceleration = Along();
 		Assert.True(Until(() => pc.flying, 3f));
 		Assert.True(rb.velocity.y > 3f && Vector3.Dot(rb.velocity, board.forward) > 3f);
 		Assert.True(board.GetComponent<AudioSource>().isPlaying);
 		Input.acceleration = Vector3.zero;
 		Host.RunSeconds(4f);
-
-		Put(board.position + board.forward * 3f);
-		Input.acceleration = -tilt;
-		Host.RunSeconds(1f);
-		Assert.True(Logged("WRONG DIRECTION!!!"));
-		Assert.False(pc.flying);
+		TurnedBack();
 
 		// Turned round, the board also sends back a player whose speed runs the negative way.
-		Input.acceleration = Vector3.zero;
-		Host.Log.Clear();
 		board.Rotate(0f, 180f, 0f);
-		Put(board.position + board.forward * 3f);
-		Input.acceleration = tilt;
-		Host.RunSeconds(1f);
-		Assert.True(Logged("WRONG DIRECTION!!!"));
-		Assert.False(pc.flying);
+		TurnedBack();
 
 		// Turned across, the x check turns the wrong way back as well.
-		Input.acceleration = Vector3.zero;
-		Host.Log.Clear();
 		board.Rotate(0f, 90f, 0f);
-		Vector3 tiltX = new Vector3(Vector3.Dot(board.forward, cam.right), Vector3.Dot(board.forward, ahead), 0f);
-		Put(board.position + board.forward * 3f);
-		Input.acceleration = -tiltX;
-		Host.RunSeconds(1f);
-		Assert.True(Logged("WRONG DIRECTION!!!"));
-		Assert.False(pc.flying);
+		TurnedBack();
 	}
 
 	// Job 19
