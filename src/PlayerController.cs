@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class PlayerController : MonoBehaviour {
 	public float speed = 20f;               // Force of a full control push.
-	public float maxSpeed = 8f;             // No more push above this speed.
+	public float maxSpeed = 8f;             // No push that speeds it up above this speed.
 	public float rollSpeed = 0.5f;          // Rolling animation and sound above this speed.
 	public float turnSmooth = 10f;
 	public float knockUp = 0.5f;            // Upward share of a bear or wolf knock.
@@ -90,7 +90,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		if (swimming) {
 			if (!water.bounds.Intersects(col.bounds)) {
-				StopSwimming();
+				if (!flying) StopSwimming();
 			} else if ((waterTime += Time.deltaTime) >= waterStep) {
 				waterTime = 0f;
 				playerHealth.DecreaseWaterProtection(Constants.WATER_DELTA);
@@ -110,7 +110,10 @@ public class PlayerController : MonoBehaviour {
 		f.y = 0f;
 		r.y = 0f;
 		Vector3 move = r.normalized * dir.x + f.normalized * dir.y;
-		if (rb.velocity.magnitude < maxSpeed) rb.AddForce(move * speed);
+		Vector3 push = move * speed;
+		// At top speed only the share that would speed it up further is held back.
+		if (rb.velocity.magnitude >= maxSpeed && Vector3.Dot(push, rb.velocity) > 0f) push -= Vector3.Project(push, rb.velocity);
+		rb.AddForce(push);
 		if (move.sqrMagnitude > 0.01f) {
 			transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(move), turnSmooth * Time.deltaTime);
 			if (inputType == Constants.INPUT_TYPE_TOUCH) {
@@ -337,7 +340,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	public void movedFromShore() {
-		StopSwimming();
+		if (!water.bounds.Intersects(col.bounds)) StopSwimming();
 	}
 
 	// Magic

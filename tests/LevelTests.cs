@@ -198,6 +198,13 @@ public class LevelTests : GameTest {
 			Assert.True(player.transform.position.x > p0.x + 2f, "type " + type);
 			Assert.True(Anim(Hash.rollingBool) && pc.rollAudio.isPlaying, "type " + type);
 			Assert.True(cam.transform.position.x > c0.x + 1f, "type " + type);
+			if (type == 3) {
+				// At top speed a tilt the other way still brakes.
+				Assert.True(rb.velocity.magnitude >= pc.maxSpeed);
+				Input.acceleration = new Vector3(0f, -1f, 0f);
+				Host.RunSeconds(0.5f);
+				Assert.True(rb.velocity.x < -1f);
+			}
 			Assert.Equal(type == 1, Child("Canvas/DirectionalSpot").activeSelf);
 			if (type == 1) Assert.True(Find("Canvas/DirectionalSpot").transform.position.x > player.transform.position.x);
 			Host.Click(Find("Canvas/PauseButton"));
@@ -298,6 +305,17 @@ public class LevelTests : GameTest {
 		Host.RunSeconds(2f);
 		Assert.False(pc.swimmingInRiver || hp.isDead);
 		Assert.False(river.GetComponent<Collider>().bounds.Intersects(player.GetComponent<Collider>().bounds));
+
+		// A second crossing, rolled in over the west bank: swims across and is pushed out again.
+		Put(river.position + new Vector3(-3.5f, 0f, 4f));
+		rb.velocity = new Vector3(3f, 0f, 0f);
+		Assert.True(Until(() => pc.swimmingInRiver, 2f));
+		float water = hp.currentWater;
+		Assert.True(Until(() => pc.flying, 2f));
+		Assert.True(hp.currentWater < water);
+		Host.RunSeconds(2f);
+		Assert.False(pc.swimmingInRiver || hp.isDead);
+		Assert.True(player.transform.position.x > river.position.x + 3f);
 		Host.RunSeconds(10f);
 		Assert.False(hp.isDead);
 	}
