@@ -96,6 +96,21 @@ public static class Build {
 		return c;
 	}
 
+	// A flat n by n grid of vertices a unit wide, centred, in two triangles per cell.
+	public static Mesh Grid(int n) {
+		Vector3[] v = new Vector3[n * n];
+		for (int i = 0; i < v.Length; i++) v[i] = new Vector3(i % n, 0f, i / n) / (n - 1) - new Vector3(0.5f, 0f, 0.5f);
+		int[] t = new int[(n - 1) * (n - 1) * 6];
+		for (int c = 0, k = 0; c < (n - 1) * (n - 1); c++) {
+			int a = c / (n - 1) * n + c % (n - 1);
+			foreach (int d in new int[] { 0, n, 1, 1, n, n + 1 }) t[k++] = a + d;
+		}
+		Mesh m = new Mesh();
+		m.vertices = v;
+		m.triangles = t;
+		return m;
+	}
+
 	public static AudioSource Audio(GameObject go, AudioClip clip = null) {
 		AudioSource a = go.AddComponent<AudioSource>();
 		a.clip = clip;
@@ -134,6 +149,7 @@ public static class Build {
 		GameObject go = new GameObject("Music");
 		AudioSource a = Audio(go, Clip("music", 120f));
 		a.loop = true;
+		go.AddComponent<PlayAudio>();
 		return go.AddComponent<MusicHandler>();
 	}
 }

@@ -60,6 +60,7 @@ public static class LevelScene {
 		B.Box(player, Vector3.one);
 		B.Add<Animator>(player);
 		B.Audio(player);
+		B.Add<RandomSound>(player).clips = new AudioClip[] { B.Clip("step1", 0.3f), B.Clip("step2", 0.3f), B.Clip("step3", 0.3f) };
 		AudioSource roll = B.Audio(player, B.Clip("roll"));
 		roll.loop = true;
 		B.Obj("ViewCam", player.transform, new Vector3(0f, 1.2f, 3f));
@@ -122,7 +123,10 @@ public static class LevelScene {
 		Joystick stick = B.New<Joystick>("Knob", joystick.transform);
 		GameObject buttons = B.Obj("Buttons", canvas);
 		Buttons arrows = B.Add<Buttons>(buttons);
-		foreach (string n in new string[] { "Left", "Right", "Up", "Down" }) B.Image(n, buttons.transform);
+		Arrow("Left", buttons.transform, arrows.Left);
+		Arrow("Right", buttons.transform, arrows.Right);
+		Arrow("Up", buttons.transform, arrows.Up);
+		Arrow("Down", buttons.transform, arrows.Down);
 		GameObject spot = B.Image("DirectionalSpot", canvas, false).gameObject;
 		GameObject line = B.Image("DirectionLine", canvas, false).gameObject;
 		camFly.hint = B.Text("HintText", canvas, "", false).gameObject;
@@ -160,6 +164,12 @@ public static class LevelScene {
 		B.Button("Continue", st, pm.Continue);
 		B.Button("Reload", st, pm.ReloadLevel);
 		B.Button("Quit", st, pm.QuitLevel);
+		// The designer's level tools.
+		B.Button("CheatLevel", st, pm.CheatLevel);
+		B.Button("WriteLevelMap", st, pm.WriteLevelMap);
+		B.Button("WriteRnadomLevelMap", st, pm.WriteRnadomLevelMap);
+		B.Button("SaveLevelBinary", st, pm.SaveLevelBinary);
+		B.Button("SaveLevelAssets", st, pm.SaveLevelAssets);
 		pm.pauseCaption = B.Text("PauseCaption", st);
 		pm.continueCaption = B.Text("ContinueCaption", st);
 		pm.restartCaption = B.Text("RestartCaption", st);
@@ -217,6 +227,14 @@ public static class LevelScene {
 		LevelController lc = B.New<LevelController>("LevelController");
 		Prefabs.Make(lc);
 		health.angel = Prefabs.Angel;
+		PlaceRandomObjects grass = B.New<PlaceRandomObjects>("PlaceRandomObjects");
+		grass.prefab = lc.grass;
+		grass.objectsPath = "Environment/Grass";
+		grass.rotationName = "bush/grass_bush 1";
+		grass.maxObjects = 20;
+		grass.minX = MinX + 1f; grass.maxX = MaxX - 1f;
+		grass.minZ = MinZ + 1f; grass.maxZ = MaxZ - 1f;
+		grass.scaleMin = 0.5f; grass.scaleMax = 1f;
 		health.pauseManager = pm;
 		goal.pauseManager = pm;
 		lc.levelManager = levelManager;
@@ -290,6 +308,17 @@ public static class LevelScene {
 
 	static Collider Border(string tag, Vector3 pos, Vector3 size) {
 		return B.Box(B.Obj(tag, null, pos, tag), size);
+	}
+
+	// An arrow whose pointer down and up call press with true and false.
+	static void Arrow(string name, Transform parent, UnityEngine.Events.UnityAction<bool> press) {
+		EventTrigger trigger = B.Add<EventTrigger>(B.Image(name, parent).gameObject);
+		foreach (EventTriggerType type in new EventTriggerType[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp }) {
+			EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+			bool down = type == EventTriggerType.PointerDown;
+			entry.callback.AddListener(data => press(down));
+			trigger.triggers.Add(entry);
+		}
 	}
 
 	static Toggle Choice(string name, Transform parent, ToggleGroup group, UnityEngine.Events.UnityAction<bool> onChange, bool on = false) {

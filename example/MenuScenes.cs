@@ -68,6 +68,12 @@ public static class MainMenuScene {
 		Font[] f = SceneParts.Fonts();
 		mc.normalFont = f[0]; mc.cnFont = f[1]; mc.jaFont = f[2]; mc.koFont = f[3];
 		mc.normImage = B.Image("Background", ui).gameObject;
+
+		// The island sprite, widened to the screen, and the hedgehog dancing on it about its feet.
+		B.Add<MultiResolution>(B.New<SpriteRenderer>("Island", null).gameObject).transform.position = new Vector3(0f, -3f, 0f);
+		SwayAnimation sway = B.Add<SwayAnimation>(B.New<SpriteRenderer>("Hedgehog", null).gameObject);
+		sway.transform.position = new Vector3(0f, -2f, 0f);
+		sway.pivot = new Vector3(0f, -2.5f, 0f);
 		mc.blurImage = B.Image("BlurBackground", ui, false).gameObject;
 
 		mc.mapButton = B.Button("PlayButton", ui, mc.MapButtonClicked);
@@ -236,8 +242,12 @@ public static class MapScene {
 		mc.preloadPanel = SceneParts.Panel("PreloadPanel", ui);
 		mc.loadingText = B.Text("LoadingText", mc.preloadPanel.transform);
 		mc.preloadText = B.Text("PreloadText", mc.preloadPanel.transform);
-		B.Button("PlayButton", ui, mc.PlayButtonClicked);
-		B.Button("BackButton", ui, mc.BackButtonClicked);
+		ButtonSound sound = B.New<ButtonSound>("ButtonSound");
+		sound.audio = B.Audio(sound.gameObject);
+		sound.clip = B.Clip("button", 0.3f);
+		sound.mapClick = B.Clip("mapClick", 0.3f);
+		B.Button("PlayButton", ui, mc.PlayButtonClicked).onClick.AddListener(sound.PlayMapSound);
+		B.Button("BackButton", ui, mc.BackButtonClicked).onClick.AddListener(sound.Play);
 
 		// The camera scrolls right of the CameraInvisible marker at the map's left edge.
 		B.Obj("MapLeftEdge", null, new Vector3(-0.5f, 0f, 0f), "CameraInvisible");

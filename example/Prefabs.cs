@@ -19,14 +19,21 @@ public static class Prefabs {
 		lc.sand = Root("Sand");
 		lc.stoneplane = Root("StonePlane");
 		lc.water = Root("Water");
+		Build.Add<MeshFilter>(lc.water.gameObject).sharedMesh = Build.Grid(5);
+		Build.Add<PerlinNoiseAnimation>(lc.water.gameObject).interval = 0.5f;
 		lc.holeStart = Root("HoleStart");
 		Angel = Root("Angel");
-		lc.flower1 = Flower("Flower1");
-		lc.flower2 = Flower("Flower2");
+		lc.flower1 = Root("Flower1");
+		lc.flower2 = Root("Flower2");
 
 		lc.stump = Rotated("Stump", "stump_main/stump 1", new Vector3(1f, 1f, 1f));
 		lc.grass = Rotated("Grass", "bush/grass_bush 1", Vector3.zero);
 		lc.bush = Rotated("Bush", "bush_main/bush 1", Vector3.zero);
+		GameObject bush = lc.bush.Find("bush_main/bush 1").gameObject;
+		Build.Add<MeshFilter>(bush).sharedMesh = Build.Grid(3);
+		JellyAnimation jelly = Build.Add<JellyAnimation>(bush);
+		jelly.interval = 1f;
+		jelly.changeRange = 0.1f;
 		lc.stone5 = Rotated("Stone5", "stone5_main", new Vector3(1f, 1f, 1f));
 		lc.stone6 = Rotated("Stone6", "stone6_main", new Vector3(1.5f, 1f, 1.5f));
 		lc.stone7 = Rotated("Stone7", "main/stone7 1", new Vector3(2f, 1f, 2f));
@@ -109,12 +116,6 @@ public static class Prefabs {
 		Transform t = Root(name);
 		Build.Path(t, path);
 		if (solid != Vector3.zero) Build.Box(t.gameObject, solid);
-		return t;
-	}
-
-	static Transform Flower(string name) {
-		Transform t = Root(name);
-		Build.Add<SwayAnimation>(t.gameObject);
 		return t;
 	}
 

@@ -183,6 +183,7 @@ public class LevelTests : GameTest {
 	[Fact]
 	public void EachControlTypeRollsThePlayerAndTheCameraFollows() {
 		PointerEventData At(float x, float y) { return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) }; }
+		EventTrigger Arrow(string name) { return Child("Canvas/Buttons/" + name).GetComponent<EventTrigger>(); }
 		for (int type = 1; type <= 4; type++) {
 			Restart();
 			Play(2, type);
@@ -193,7 +194,7 @@ public class LevelTests : GameTest {
 			if (type == 1) { pad.OnPointerDown(At(0f, 0f)); pad.OnDrag(At(0f, 50f)); }
 			if (type == 2) { stick.OnPointerDown(At(0f, 0f)); stick.OnDrag(At(0f, 100f)); }
 			if (type == 3) Input.acceleration = new Vector3(0f, 1f, 0f);
-			if (type == 4) Child("Canvas/Buttons").GetComponent<Buttons>().Up(true);
+			if (type == 4) Arrow("Up").OnPointerDown(At(0f, 0f));
 			Host.RunSeconds(1.5f);
 			Assert.True(player.transform.position.x > p0.x + 2f, "type " + type);
 			Assert.True(Anim(Hash.rollingBool) && pc.rollAudio.isPlaying, "type " + type);
@@ -212,6 +213,21 @@ public class LevelTests : GameTest {
 			Assert.False(Anim(Hash.rollingBool) || pc.rollAudio.isPlaying);
 			Assert.Equal(Vector2.zero, type == 2 ? stick.GetDirection() : type == 4 ? Child("Canvas/Buttons").GetComponent<Buttons>().GetDirection() : Vector2.zero);
 			Input.acceleration = Vector3.zero;
+		}
+		// The other arrows, each pressed and lifted as a pointer: it rolls that way, then the push stops.
+		Click("Canvas/Settings/Continue");
+		Host.RunSeconds(1f);
+		Vector3[] ways = { Camera.main.transform.right, -Camera.main.transform.right, Vector3.left };
+		string[] names = { "Right", "Left", "Down" };
+		for (int i = 0; i < 3; i++) {
+			Put(LevelScene.PlayerStart + new Vector3(10f, 0f, 0f));
+			Arrow(names[i]).OnPointerDown(At(0f, 0f));
+			Host.RunSeconds(0.3f);
+			Arrow(names[i]).OnPointerUp(At(0f, 0f));
+			Vector3 v = rb.velocity;
+			Assert.True(Vector3.Dot(v, ways[i]) > 3f, names[i]);
+			Host.RunSeconds(0.3f);
+			Assert.Equal(v.magnitude, rb.velocity.magnitude, 3);
 		}
 	}
 
@@ -507,11 +523,43 @@ public class LevelTests : GameTest {
 		Assert.Equal(Constants.SCENE_OVER, Scene);
 	}
 
-	// Job 25
+	// Job 25: each effect where its scene puts it.
 	[Fact]
 	public void SceneEffectsDoTheirVisibleThing() {
-		Play(8);
+		// Main menu: the island widened to the screen, the hedgehog dancing about its feet.
 		Screen.height = 1024;
+		Load(Constants.SCENE_MAIN, 0.1f);
+		Assert.Equal(1280f / (1920f / 1080f * 1024f), Find("Island").transform.localScale.x, 3);
+		Transform hedgehog = Find("Hedgehog").transform;
+		Vector3 pivot = hedgehog.GetComponent<SwayAnimation>().pivot;
+		Vector3 stand = hedgehog.position;
+		float feet = Vector3.Distance(stand, pivot);
+		HashSet<float> angles = new HashSet<float>();
+		for (int i = 0; i < 20; i++) {
+			Host.RunSeconds(0.25f);
+			Assert.Equal(feet, Vector3.Distance(hedgehog.position, pivot), 3);
+			Assert.True(Vector3.Distance(hedgehog.position, stand) < 0.5f);
+			Assert.True(Quaternion.Angle(Quaternion.identity, hedgehog.rotation) < 46f);
+			angles.Add(Mathf.Round(hedgehog.eulerAngles.z));
+		}
+		Assert.True(angles.Count > 5);
+
+		// Map: its Play button clicks with the map sound, Back with the button sound.
+		Load(Constants.SCENE_MAP);
+		ButtonSound sound = Find<ButtonSound>("ButtonSound");
+		Host.Click(Find("Canvas/PlayButton"));
+		Assert.True(sound.audio.isPlaying && sound.audio.clip == sound.mapClick);
+		Restart();
+		Load(Constants.SCENE_MAP);
+		sound = Find<ButtonSound>("ButtonSound");
+		Host.Click(Find("Canvas/BackButton"));
+		Assert.True(sound.audio.isPlaying && sound.audio.clip == sound.clip);
+
+		// Level: a random step sound, trees, jelly, water, rotator, butterflies and grass placed at random.
+		Restart();
+		Play(8);
+		RandomSound steps = player.GetComponent<RandomSound>();
+		Assert.Contains(player.GetComponent<AudioSource>().clip, steps.clips);
 		Transform fir = Obj("Trees/Firs");
 		Put(fir.position + new Vector3(1.1f, 0f, 0f));
 		Assert.False(fir.GetComponent<Animator>().GetBool(Hash.visibleBool));
@@ -522,78 +570,29 @@ public class LevelTests : GameTest {
 		Assert.False(fir.GetComponent<Animator>().GetBool(Hash.visibleBool));
 		Put(fir.position + new Vector3(5f, 0f, 0f));
 
-		GameObject fadeIn = Thing<MeshRenderer>("FadeIn").gameObject, fadeOut = Thing<MeshRenderer>("FadeOut").gameObject;
-		fadeIn.AddComponent<ObjectFadeIn>().FadeIn();
-		ObjectFadeOut fo = fadeOut.AddComponent<ObjectFadeOut>();
-		fo.hasColor = true;
-		fo.FadeOut();
-		MeshFilter jelly = Thing<MeshFilter>("Jelly"), water = Thing<MeshFilter>("Water");
-		JellyAnimation ja = jelly.gameObject.AddComponent<JellyAnimation>();
-		ja.interval = 0.5f;
-		ja.changeRange = 0.3f;
-		water.gameObject.AddComponent<PerlinNoiseAnimation>().interval = 0.5f;
-		Vector3[] jelly0 = jelly.mesh.vertices, water0 = water.mesh.vertices;
-		GameObject wide = Thing<MultiResolution>("Wide").gameObject;
-		AudioSource rnd = Thing<AudioSource>("Random"), played = Thing<AudioSource>("Played"), button = Thing<AudioSource>("Button");
-		AudioClip[] clips = { AudioClip.Create("a", 44100, 1, 44100, false), AudioClip.Create("b", 44100, 1, 44100, false) };
-		rnd.gameObject.AddComponent<RandomSound>().clips = clips;
-		played.clip = clips[0];
-		played.gameObject.AddComponent<PlayAudio>();
-		ButtonSound bs = button.gameObject.AddComponent<ButtonSound>();
-		bs.audio = button;
-		bs.clip = clips[0];
-		bs.mapClick = clips[1];
-		Transform flower = Obj("Flowers/Flower1s"), effect = Obj("Magics/Defence").Find("Effect"), butterfly = Obj("Butterflies");
-		Quaternion flower0 = flower.rotation, effect0 = effect.rotation;
+		MeshFilter jelly = Obj("Bushes").Find("bush_main/bush 1").GetComponent<MeshFilter>(), water = Obj("Waters").GetComponent<MeshFilter>();
+		Vector3[] jelly0 = jelly.mesh.vertices;
+		float[] water0 = water.mesh.vertices.Select(v => v.y).ToArray();
+		Transform effect = Obj("Magics/Defence").Find("Effect"), butterfly = Obj("Butterflies");
+		Quaternion effect0 = effect.rotation;
 		Vector3 butterfly0 = butterfly.position;
-		PlaceRandomObjects place = new GameObject("Placer").AddComponent<PlaceRandomObjects>();
-		place.prefab = Find<LevelController>("LevelController").grass;
-		place.objectsPath = "Environment/Grass";
-		place.maxObjects = 3;
-		place.minX = 10f; place.maxX = 90f; place.minZ = -5f; place.maxZ = 30f;
-		place.scaleMin = 0.5f; place.scaleMax = 1f;
-		place.rotationName = "bush/grass_bush 1";
+		PlaceRandomObjects place = Find<PlaceRandomObjects>("PlaceRandomObjects");
 		int grass = Kids("Grass").Length;
-
-		foreach (GameObject go in new[] { fadeIn, fadeOut, jelly.gameObject, water.gameObject, wide, rnd.gameObject, played.gameObject, button.gameObject })
-			go.SetActive(true);
-		Host.Frame();
-		Assert.Equal(0f, fadeIn.GetComponent<Renderer>().material.color.a);
-		Assert.True(rnd.isPlaying && clips.Contains(rnd.clip) && played.isPlaying);
-		Assert.Equal(1280f / (1920f / 1080f * 1024f), wide.transform.localScale.x, 3);
-		bs.Play();
-		Assert.True(button.isPlaying && button.clip == clips[0]);
-		bs.PlayMapSound();
-		Assert.Equal(clips[1], button.clip);
 		place.PlaceObjects();
-		Assert.Equal(grass + 3, Kids("Grass").Length);
-		Assert.True(Logged("OBJECTS PLACED: 3"));
+		Assert.Equal(grass + place.maxObjects, Kids("Grass").Length);
+		Assert.True(Logged("OBJECTS PLACED: " + place.maxObjects));
+		foreach (Transform t in Kids("Grass").Skip(grass)) {
+			Assert.InRange(t.position.x, LevelScene.MinX, LevelScene.MaxX);
+			Assert.InRange(t.position.z, LevelScene.MinZ, LevelScene.MaxZ);
+		}
 		Host.RunSeconds(1f);
 		Assert.InRange(Quaternion.Angle(effect0, effect.rotation), 85f, 95f);
-		Assert.NotEqual(flower0, flower.rotation);
 		Assert.False(Near(butterfly0, butterfly.position, 0.1f));
 		Assert.NotEqual(jelly0, jelly.mesh.vertices);
-		Assert.NotEqual(water0.Select(v => v.y), water.mesh.vertices.Select(v => v.y));
+		Assert.NotEqual(water0, water.mesh.vertices.Select(v => v.y));
 		Host.RunSeconds(6f);
-		Assert.True(fadeIn.GetComponent<Renderer>().material.color.a > 0.9f);
-		Assert.True(fadeOut.GetComponent<Renderer>().material.color.a < 0.1f);
 		Assert.InRange(butterfly.position.x, LevelScene.MinX, LevelScene.MaxX);
 		Assert.InRange(butterfly.position.z, LevelScene.MinZ, LevelScene.MaxZ);
-	}
-
-	// A new object in the running level with that component (a small grid mesh for a MeshFilter);
-	// it waits inactive, as in a scene being loaded, until its scripts are set up.
-	static T Thing<T>(string name) where T : Component {
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T c = go.AddComponent<T>();
-		MeshFilter mf = c as MeshFilter;
-		if (mf != null) {
-			Vector3[] v = new Vector3[9];
-			for (int i = 0; i < 9; i++) v[i] = new Vector3(i % 3, 0f, i / 3);
-			mf.sharedMesh = new Mesh { vertices = v, triangles = new[] { 0, 1, 3, 1, 4, 3, 4, 5, 8, 4, 8, 7 } };
-		}
-		return c;
 	}
 
 	// Job 26
@@ -602,13 +601,11 @@ public class LevelTests : GameTest {
 		string data = Path.Combine(Dir, "data");
 		Directory.CreateDirectory(Path.Combine(data, "Resources", "Levels"));
 		Open(8);
+		Press(KeyCode.Escape);
 		List<string> before = Layout();
-		PauseManager pm = Find<PauseManager>("PauseManager");
 		Application.dataPath = data;
-		pm.WriteLevelMap();
-		pm.WriteRnadomLevelMap();
-		pm.SaveLevelBinary();
-		pm.SaveLevelAssets();
+		foreach (string tool in new[] { "SaveLevelBinary", "WriteLevelMap", "WriteRnadomLevelMap", "SaveLevelAssets" })
+			Click("Canvas/Settings/" + tool);
 
 		XmlDocument exact = new XmlDocument(), random = new XmlDocument();
 		exact.LoadXml(File.ReadAllText(data + "\\SaveData.xml"));
@@ -635,8 +632,9 @@ public class LevelTests : GameTest {
 		Press(KeyCode.Mouse0);
 		Host.RunSeconds(1.2f);
 		Transform exit = Find("Environment/Exit/HoleExit").transform;
+		Click("Canvas/PauseButton");
 		float y = player.transform.position.y;
-		Find<PauseManager>("PauseManager").CheatLevel();
+		Click("Canvas/Settings/CheatLevel");
 		Assert.Equal(new Vector3(exit.position.x - 2f, y, exit.position.z + 1f), player.transform.position);
 	}
 

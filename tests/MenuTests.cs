@@ -72,6 +72,7 @@ public class MenuTests : GameTest {
 		Assert.Equal("Japanese", Menu.quitCaption.font.name);
 		Assert.True(Menu.jaToggle.isOn);
 		MusicHandler music = MusicHandler.Instance;
+		Assert.True(music.GetComponent<AudioSource>().isPlaying);
 		Load(Constants.SCENE_MAP);
 		Assert.Same(music, MusicHandler.Instance);
 		Assert.True(music.GetComponent<AudioSource>().isPlaying);
