@@ -150,8 +150,7 @@ public class ButterflyMap : MonoBehaviour {
 			rigid.velocity = velocity;
 			// Points the model's right axis opposite to travel, then resets tilt to 270 on X.
 			transform.right = -velocity;
-			// transform.rotation.y and z are quaternion components, not Euler angles.
-			transform.rotation = Quaternion.Euler(270, transform.rotation.y, transform.rotation.z); 
+			transform.rotation = Quaternion.Euler(270, transform.eulerAngles.y, transform.eulerAngles.z); 
 		}
 	}
 

@@ -235,12 +235,11 @@ public class CameraFly : MonoBehaviour
 		Vector3 sourceRot 	= transform.rotation.eulerAngles;
 
 
-		// Unwraps the yaw so Lerp turns the short way. Example: from 350 to 10 becomes 350 to 370.
-		// Only the case where the target is smaller gets fixed this way, and the z of the target
-		// rotation becomes 0.
+		// Unwraps the yaw so Lerp turns the short way. Example: from 350 to 10 becomes 350 to 370,
+		// and from 10 to 350 becomes 10 to -10.
 		if (Mathf.Abs( sourceRot.y - targetRotation.y) > 180.0f)												
 		{
-			targetRotation = new Vector3 (targetRotation.x, targetRotation.y + 360.0f);
+			targetRotation = new Vector3 (targetRotation.x, targetRotation.y + (targetRotation.y < sourceRot.y ? 360.0f : -360.0f), targetRotation.z);
 		}
 
 
@@ -253,10 +252,9 @@ public class CameraFly : MonoBehaviour
 
 
 
-		// t adds up the total time elapsed each frame rather than the frame step, so the motion
-		// speeds up and takes well under a second. The last loop pass is skipped, so the rotation
-		// is set explicitly at the end.
-		for( float t = 0.0f; t < 1.0f; t += Time.realtimeSinceStartup - startTime )						
+		// t is the real time since the start, so the move takes one second. The last loop pass is
+		// skipped, so the rotation is set explicitly at the end.
+		for( float t = 0.0f; t < 1.0f; t = Time.realtimeSinceStartup - startTime )						
 		{
 			transform.position = Vector3.Lerp (sourcePos, destPos, Mathf.SmoothStep(0, 1, t));			
 			transform.rotation = Quaternion.Euler(Vector3.Lerp (sourceRot, targetRotation, Mathf.SmoothStep(0, 1, t)));	
@@ -286,7 +284,7 @@ public class CameraFly : MonoBehaviour
 
 		if (Mathf.Abs( sourceRot.y - targetRotation.y) > 180.0f)												
 		{
-			targetRotation = new Vector3 (targetRotation.x, targetRotation.y + 360.0f);
+			targetRotation = new Vector3 (targetRotation.x, targetRotation.y + (targetRotation.y < sourceRot.y ? 360.0f : -360.0f), targetRotation.z);
 		}
 
 

@@ -36,6 +36,12 @@ public class ComicsController : MonoBehaviour {
 		GM.SetGameState(GameState.INTRO);
 	}
 	
+	// GameManager outlives the scene, so the handler leaves with this controller.
+	void OnDestroy ()
+	{
+		GM.OnStateChange -= HandleOnStateChange;
+	}
+	
 	// Use this for initialization
 	void Start () {
 		MUSIC.Stop();

@@ -594,7 +594,7 @@ public class GameManager : MonoBehaviour
 		//Called when the interstitial ad is opened.
 		interstitial.OnAdOpening += HandleOnInterOpened;
 		
-		// The request is built once here and reused by LoadInterstitial for every load.
+		// The request is built here with each interstitial and reused by LoadInterstitial for its loads.
 		request = new AdRequest.Builder()
 			.TagForChildDirectedTreatment(true)
 			.AddExtra("is_designed_for_families", "true")
@@ -613,6 +613,9 @@ public class GameManager : MonoBehaviour
 	public void HandleOnInterClosed(object sender, EventArgs args)
 	{
 		Debug.Log("============== HEDGY ==============::: INTER Closed");
+		// An interstitial is shown only once, so the next load needs a new one.
+		interstitial.Destroy();
+		RequestInterstitial();
 	}
 	
 	public void HandleOnInterFailedToLoad(object sender, AdFailedToLoadEventArgs args)
@@ -761,8 +764,7 @@ public class GameManager : MonoBehaviour
 	
 	public void SetGameState(GameState state){
 		gameState = state;
-		// Throws when nobody has subscribed to OnStateChange.
-		OnStateChange();
+		if (OnStateChange != null) OnStateChange();
 	}
 
 	/// <summary>
@@ -793,9 +795,11 @@ public class GameManager : MonoBehaviour
 				Utilz.InitializeUnityADs();
 				unityAdsInitialized = true;
 				internet = true;
+				www.Dispose();
 				break;
 			}
 			Debug.Log("Internet ERROR!: " + www.error);
+			www.Dispose();
 			var t2 = Time.fixedTime - t1;
 			if (t2 < timeCheck) {
 				yield return new WaitForSeconds(timeCheck - t2);
@@ -868,6 +872,9 @@ public class GameManager : MonoBehaviour
 		if (PlayerPrefs.HasKey (CURR_LEVEL)) {
 			this.currLevel = PlayerPrefs.GetInt (CURR_LEVEL);
 			// Clamped because a save may come from a build with more levels than MAX_LEVEL.
+			if (currLevel > MAX_LEVEL) {
+				currLevel = MAX_LEVEL;
+			}
 			this.maxUnlockedLevel = PlayerPrefs.GetInt (MAX_UNLOCKED_LEVEL);
 			if (maxUnlockedLevel > MAX_LEVEL) {
 				maxUnlockedLevel = MAX_LEVEL;

@@ -895,20 +895,19 @@ public class GameOver : MonoBehaviour
 			scoreText.text = scoreTextString + scoreCurr;
 		}
 		
-		// At most one star is unlocked per call because of the else-if chain. When the count jumps
-		// past several thresholds in one frame, later frames, including the final snap to target,
-		// trigger the rest.
+		// Each star is checked on its own, so a count that jumps past several thresholds in one
+		// frame, such as the final snap to target, unlocks all of them.
 		if(score >= GM.getFirstStarPoints() && !firstStar)		// first star
 		{
 			firstStar = true;
 			starsAnim.SetTrigger(hash.Star1stTrigger);
 		}
-		else if(score >= GM.getSecondStarPoints() && !secondStar)	// second star
+		if(score >= GM.getSecondStarPoints() && !secondStar)	// second star
 		{
 			secondStar = true;
 			starsAnim.SetTrigger(hash.Star2ndTrigger);
 		}
-		else if(score == GM.getTotalLevelScore())		// third star
+		if(score == GM.getTotalLevelScore())		// third star
 		{
 			starsAnim.SetTrigger(hash.Star3rdTrigger);
 			thirdStar = true;

@@ -46,6 +46,7 @@ public class JellyAnimation : MonoBehaviour {
 
         // Time calculation.
         timeSpan = interval * MILLISECONDS;
+        nextTime = Time.time;
 		
 		// Calculate the stable vertices
 		FindTopAndShared ();
@@ -111,8 +112,8 @@ public class JellyAnimation : MonoBehaviour {
     /* Check if we have to change the Bezier points or we have to do a smooth movement. */
     void Update()
     {
-        // nextTime starts at 0, so new targets are picked on the first frame. Adding interval
-        // keeps a fixed schedule instead of drifting with frame time.
+        // nextTime starts at the time of Start, so new targets are picked on the first frame.
+        // Adding interval keeps a fixed schedule instead of drifting with frame time.
         if (Time.time >= nextTime)
         {
             startTime = Time.time;

@@ -391,6 +391,11 @@ public class LevelController : MonoBehaviour {
 		// Every state change from GameManager forces the state back to GAME.
 		GM.SetGameState(GameState.GAME);
 	}
+	
+	// GameManager outlives the scene, so the handler leaves with this controller.
+	void OnDestroy() {
+		GM.OnStateChange -= HandleOnStateChange;
+	}
 
 	
 	private void SetTexts() {
@@ -567,19 +572,19 @@ public class LevelController : MonoBehaviour {
 		
 		WWW file = new WWW(filePath);
 		
-		// This checks right after creating the request, before the load has finished, so an error
-		// that appears later is not caught here. file.bytes then holds whatever was returned.
-		if(!string.IsNullOrEmpty(file.error)) {
-			throw new Exception("No level file found!");
-		}
-		
 		// Wait until it is loaded
 		while (!file.isDone)
 		{
 			yield return null;
 		}
 		
+		// The error is known only once the load has finished.
+		if(!string.IsNullOrEmpty(file.error)) {
+			throw new Exception("No level file found!");
+		}
+		
 		MemoryStream ms = new MemoryStream(file.bytes);
+		file.Dispose();
 		
 		//Now load the level and create objects
 		BinaryFormatter bf2 = new BinaryFormatter();
@@ -1038,10 +1043,9 @@ public class LevelController : MonoBehaviour {
 			wayPointNode = node.SelectSingleNode("waypoints");
 			
 			if(wayPointNode != null) {
-				wayPointNodes = wayPointNode.ChildNodes; 
+				// Only the element children are taken, so a comment leaves no empty slot.
+				wayPointNodes = wayPointNode.SelectNodes("*"); 
 				
-				// The array is sized from all child nodes, including comments. Slots for skipped
-				// comments remain at (0,0,0).
 				coordsW = new SimpleCoord[wayPointNodes.Count];
 				
 				for (int w = 0; w < wayPointNodes.Count; w++) {

@@ -106,6 +106,11 @@ public class MapController : MonoBehaviour {
         GM.SetGameState (GameState.MAP);
     }
 
+    // GameManager outlives the scene, so the handler leaves with this controller.
+    private void OnDestroy () {
+        GM.OnStateChange -= HandleOnStateChange;
+    }
+
     public void PlayButtonClicked () {
         DisableContinuedText ();
         preloadPanel.SetActive (true);

@@ -352,6 +352,11 @@ public class MenuController : MonoBehaviour {
         GM.SetGameState (GameState.MAIN_MENU);
     }
 
+    // GameManager outlives the scene, so the handler leaves with this controller.
+    private void OnDestroy () {
+        GM.OnStateChange -= HandleOnStateChange;
+    }
+
     public void MapButtonClicked () {
         preloadPanel.SetActive (true);
         loading = true;

@@ -178,6 +178,8 @@ public class PauseManager : MonoBehaviour {
 
     WaitForSeconds halfWait;
     WaitForSeconds zeroWait;
+    Coroutine settingsPause;
+    Coroutine mapOpening;
     WaitForSeconds mapClipWait;
     
     /// <summary>
@@ -340,12 +342,13 @@ public class PauseManager : MonoBehaviour {
             SetCameraBlur(true);
             
             // The game keeps running for half a second after the settings panel opens before time
-            // is frozen.
-            StartCoroutine(Pause(true, halfWait));
+            // is frozen; closing the panel sooner cancels the freeze.
+            settingsPause = StartCoroutine(Pause(true, halfWait));
         // Settings is closed
         } else {
             // Remove background blur
             SetCameraBlur(false);
+            StopCoroutine(settingsPause);
 
             // Unpausing uses zeroWait because time is frozen at this point and a scaled wait would
             // not elapse.
@@ -410,13 +413,15 @@ public class PauseManager : MonoBehaviour {
             StartCoroutine(DisableMap());
         // Enable map
         } else {
-            StartCoroutine(EnableMap());
+            mapOpening = StartCoroutine(EnableMap());
         }
     }
 
     // Coroutine to hide the map
     IEnumerator DisableMap () {
 
+        // A map closed while still opening is not frozen after it.
+        StopCoroutine(mapOpening);
         mapEffect.SetActive(false);
 
         StartCoroutine(Pause(false, zeroWait));
@@ -560,8 +565,7 @@ public class PauseManager : MonoBehaviour {
     /// </summary>
     void CreateXML() {
         StreamWriter writer;
-        // Path is joined with a backslash separator.
-        FileInfo file = new FileInfo(fileLocation + "\\" + fileName);
+        FileInfo file = new FileInfo(Path.Combine(fileLocation, fileName));
         if(!file.Exists) {
             writer = file.CreateText();
         }
@@ -1140,6 +1144,8 @@ public class PauseManager : MonoBehaviour {
             i++;
         }
 
+        // Inactive children are not found above, so the array keeps only the ones filled.
+        Array.Resize(ref res, i);
         return res;
         
     }

@@ -57,6 +57,7 @@ public class PhotoCamera : MonoBehaviour {
 			File.Delete(filename);
 		}
 		photoPanel.SetActive (false);
+		Destroy(photoImage.texture);
 		EnablePlayer ();
 	}
 
@@ -174,6 +175,7 @@ public class PhotoCamera : MonoBehaviour {
 		RenderTexture.active = null;
 		Destroy(rt);
 		byte[] bytes = screenShot.EncodeToJPG ();
+		Destroy(screenShot);
 		filename = ScreenShotName (Screen.width, Screen.height);
 		System.IO.File.WriteAllBytes (filename, bytes);
 		Debug.Log (string.Format ("Took screenshot to: {0}", filename));

@@ -431,6 +431,13 @@ public class LevelTests : GameTest {
 		Assert.True(Camera.main && GameObject.Find("Environment/Flowers") != null);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(pc.paused);
+		// Closed while still opening: play comes back all the same.
+		Click("Canvas/MapButton");
+		Click("Canvas/MapUI/CloseMap");
+		Host.RunSeconds(2f);
+		Assert.True(Camera.main && !mapCam.gameObject.activeInHierarchy);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pc.paused);
 	}
 
 	// Job 21
@@ -447,6 +454,11 @@ public class LevelTests : GameTest {
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(pc.paused || Camera.main.GetComponent<Blur>().enabled);
 		Assert.Null(GameObject.Find("Canvas/Settings"));
+		// Continue within the first half second: the freeze does not come after it.
+		Click("Canvas/PauseButton");
+		Click("Canvas/Settings/Continue");
+		Host.RunSeconds(1f);
+		Assert.Equal(1f, Time.timeScale);
 
 		Click("Canvas/PauseButton");
 		Click("Canvas/Settings/Reload");
@@ -502,6 +514,23 @@ public class LevelTests : GameTest {
 		Put(new Vector3(8f, 0f, 0f));
 		Put(hint.transform.position);
 		Assert.False(text.gameObject.activeSelf);
+	}
+
+	// Job 24: a camera shot turns the short way round and keeps its roll (yaw 90 to 350 is 100 degrees).
+	[Fact]
+	public void CameraShotTurnsTheShortWayAndKeepsItsRoll() {
+		Play(2);
+		Transform cam = Camera.main.transform;
+		Assert.Equal(90f, cam.eulerAngles.y, 1);
+		cam.GetComponent<CameraFly>().ShowVictory(cam.position, new Vector3(30f, 350f, 5f));
+		float turned = 0f;
+		for (int i = 0; i < 90; i++) {
+			Quaternion was = cam.rotation;
+			Host.Frame();
+			turned += Quaternion.Angle(was, cam.rotation);
+		}
+		Assert.InRange(turned, 100f, 115f);
+		Assert.True(Same(Quaternion.Euler(30f, 350f, 5f), cam.rotation));
 	}
 
 	// Job 24
@@ -608,8 +637,8 @@ public class LevelTests : GameTest {
 			Click("Canvas/Settings/" + tool);
 
 		XmlDocument exact = new XmlDocument(), random = new XmlDocument();
-		exact.LoadXml(File.ReadAllText(data + "\\SaveData.xml"));
-		random.LoadXml(File.ReadAllText(data + "\\SaveDataRand.xml"));
+		exact.LoadXml(File.ReadAllText(Path.Combine(data, "SaveData.xml")));
+		random.LoadXml(File.ReadAllText(Path.Combine(data, "SaveDataRand.xml")));
 		Assert.Equal(Kids("Walls").Length, exact.SelectNodes("//walls/wall").Count);
 		Assert.Equal(Kids("Trees/Firs")[0].position.x.ToString(), exact.SelectSingleNode("//firs/fir/posx").InnerText);
 		Assert.Equal("fir_tree", exact.SelectSingleNode("//firs/fir/rotation/@name").Value);

@@ -77,6 +77,8 @@ public class MapTests : GameTest {
 		Load(Constants.SCENE_MAP);
 		Press(KeyCode.Escape);
 		Assert.True(Until(() => Scene == Constants.SCENE_MAIN));
+		// The scenes left behind (map, comic, level) no longer listen to state changes.
+		Assert.IsType<MenuController>(Assert.Single(StateListeners()));
 
 		GM.currLevel = GM.maxUnlockedLevel = 50;
 		GM.IncrementLevel();
@@ -152,6 +154,10 @@ public class MapTests : GameTest {
 				Vector3 p = b.transform.position;
 				Assert.InRange(p.x, left - 0.5f, right + 0.5f);
 				Assert.InRange(p.y, -4.5f, 4.5f);
+				// A flying one is turned about its own axis by the angle of its travel.
+				Vector3 v = b.GetComponent<Rigidbody>().velocity;
+				if (v != Vector3.zero)
+					Assert.Equal(Vector3.Angle(Vector3.left, v), Quaternion.Angle(b.transform.rotation, Quaternion.Euler(270f, 0f, 0f)), 1f);
 			}
 		}
 		Assert.Contains(flies, b => b.transform.position != p0[System.Array.IndexOf(flies, b)]);

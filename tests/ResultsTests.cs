@@ -36,6 +36,10 @@ public class ResultsTests : GameTest {
 		GM.setLevelScore(90);
 		GM.gameResult = 1;
 		Load(Constants.SCENE_OVER, 1f);
+		// Nothing on the results screen listens to state changes, and setting the state still works.
+		Assert.Empty(StateListeners());
+		GM.SetGameState(GameState.MAP);
+		Assert.Equal(GameState.MAP, GM.gameState);
 		GameOver over = Find<GameOver>("GameOver");
 		Assert.True(over.victoryScr.activeSelf);
 		Assert.False(over.failScr.activeSelf);
@@ -103,6 +107,16 @@ public class ResultsTests : GameTest {
 		Host.Log.Clear();
 		Assert.Empty(Victory(29, 90));
 		Assert.Contains("starsCount = 0", Host.Log);
+
+		// Two long frames: the second jumps past the second threshold and snaps to the total.
+		GM.currLevel = 1;
+		Host.Log.Clear();
+		GM.setLevelScore(90);
+		Load(Constants.SCENE_OVER, 0.1f);
+		GameOver over = Find<GameOver>("GameOver");
+		Assert.True(Until(() => over.scoreText.enabled));
+		Host.Frames(2, 0.3f);
+		Assert.Contains("starsCount = 3", Host.Log);
 	}
 
 	// Thirds of the total; a score above the total gets none; -1 without a total or a result.
@@ -150,6 +164,7 @@ public class ResultsTests : GameTest {
 		PlayerPrefs.DeleteKey(GameManager.LEVEL_STARS);
 		Load(Constants.SCENE_MAIN);
 		Assert.Equal(GameManager.MAX_LEVEL, GM.maxUnlockedLevel);
+		Assert.Equal(GameManager.MAX_LEVEL, GM.currLevel);
 		GM.currLevel = 1;
 		Assert.Equal(0, GM.getLevelScore());
 

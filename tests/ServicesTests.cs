@@ -49,6 +49,8 @@ public class ServicesTests : GameTest {
 		Load(Constants.SCENE_MAIN);
 		HashSet<string> first = new HashSet<string>();
 		for (int seed = 0; seed < 8; seed++) {
+			// The ad shown last closes first, as before any later load in the game.
+			Host.RunSeconds(0.2f);
 			GM.LoadInterstitial();
 			Host.RunSeconds(0.2f);
 			UnityEngine.Random.InitState(seed);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Runtime.CompilerServices;
@@ -100,5 +101,11 @@ public abstract class GameTest : IDisposable {
 
 	protected static bool Logged(string part) {
 		return Host.Log.Exists(l => l.Contains(part));
+	}
+
+	// Who listens to GameManager.OnStateChange.
+	protected static object[] StateListeners() {
+		Delegate d = (Delegate)typeof(GameManager).GetField("OnStateChange", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GM);
+		return d == null ? new object[0] : Array.ConvertAll(d.GetInvocationList(), h => h.Target);
 	}
 }

@@ -84,16 +84,24 @@ namespace GoogleMobileAds.Api {
 		}
 	}
 
+	// Used once, as the SDK's: after it has been shown or destroyed, LoadAd loads nothing.
 	public class InterstitialAd : AdBase {
+		bool used;
+
 		public InterstitialAd(string adUnitId) {
 		}
 
 		public void LoadAd(AdRequest request) {
-			Load();
+			if (!used) Load();
 		}
 
 		public void Show() {
+			if (IsLoaded()) used = true;
 			Play(() => { }, () => { });
+		}
+
+		public void Destroy() {
+			used = true;
 		}
 	}
 

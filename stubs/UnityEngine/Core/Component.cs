@@ -32,6 +32,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCo(this, routine); }
+		public void StopCoroutine(Coroutine routine) { routine.done = true; }
 	}
 
 	public class YieldInstruction { }
