@@ -17,7 +17,7 @@ public class BearAttack : MonoBehaviour
     public AudioClip arrgh3;
     public AudioClip confused1;
     public AudioClip confused2;
-    private float minMove = 0.6f;
+    private float facingThreshold = 0.6f;
 
     GameObject player;
     private PlayerController playerControl;
@@ -30,7 +30,7 @@ public class BearAttack : MonoBehaviour
 
     const float strikeDelay = 0.3f;
 
-    private bool triggerred;
+    private bool triggered;
 
     private HashIDs hash;
 
@@ -57,11 +57,11 @@ public class BearAttack : MonoBehaviour
         // Only a walking bear attacks, so a bear that is striking or idle ignores the player.
         bool walking = stateInfo.shortNameHash==hash.walkingState ? true : false;
 
-        if (other.gameObject == player && walking && !playerControl.isDead() && !triggerred)
+        if (other.gameObject == player && walking && !playerControl.isDead() && !triggered)
         {
             // Stays set until WalkAfterHit clears it, so repeated entries during one attack start
             // no second strike.
-            triggerred = true;
+            triggered = true;
 
             nav.Stop();
 
@@ -70,22 +70,22 @@ public class BearAttack : MonoBehaviour
             // The fist is chosen by facing, and the checks run in order. Facing (0.7, 0, -0.7)
             // fails the first test but passes the x test, so it uses the right fist. The fist not
             // swinging is disarmed.
-            if (transform.forward.z >= minMove){
+            if (transform.forward.z >= facingThreshold){
                 anim.SetTrigger(hash.strikeRightTrigger);
                 StartCoroutine(SetHandStrike(strikeDelay, false));
                 leftFistStrike.strikePhase = false;
             }
-            else if (transform.forward.x >= minMove){
+            else if (transform.forward.x >= facingThreshold){
                 anim.SetTrigger(hash.strikeRightTrigger);
                 StartCoroutine(SetHandStrike(strikeDelay, false));
                 leftFistStrike.strikePhase = false;
             }
-            else if(transform.forward.z <= -minMove) {
+            else if(transform.forward.z <= -facingThreshold) {
                 anim.SetTrigger(hash.strikeLeftTrigger);
                 StartCoroutine(SetHandStrike(strikeDelay, true));
                 rightFistStrike.strikePhase = false;
             }
-            else if (transform.forward.x <= -minMove){
+            else if (transform.forward.x <= -facingThreshold){
                 anim.SetTrigger(hash.strikeLeftTrigger);
                 StartCoroutine(SetHandStrike(strikeDelay, true));
                 rightFistStrike.strikePhase = false;
@@ -132,8 +132,8 @@ public class BearAttack : MonoBehaviour
 
     IEnumerator ConfusedSound(float delayTime) {
 
-        float rdom = UnityEngine.Random.Range(0f, 100f);
-        if (rdom < 50) {
+        float r = UnityEngine.Random.Range(0f, 100f);
+        if (r < 50) {
             audio.clip = confused1;
         }
         else {
@@ -157,6 +157,6 @@ public class BearAttack : MonoBehaviour
         leftFistStrike.strikePhase = false;
         rightFistStrike.strikePhase = false;
 
-        triggerred = false;
+        triggered = false;
     }
 }

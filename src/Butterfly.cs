@@ -16,7 +16,7 @@ public class Butterfly : MonoBehaviour
     /// Seconds between new random velocities. Each switch moves it by up to 1 either way, and a
     /// result below 1 becomes a value in [1, 2).
     /// </summary>
-    private float switchDirection = 3f;
+    private float switchInterval = 3f;
     private float curTime;
 
     private Rigidbody rigid;
@@ -112,7 +112,7 @@ public class Butterfly : MonoBehaviour
             ((Mathf.Abs(transform.position.z - minZ) <= minDiffZ) && velocity.z < 0))
             velocity.z *= -1;
 
-        if (curTime < switchDirection)
+        if (curTime < switchInterval)
         {
             curTime += 1.0f * Time.deltaTime;
         }
@@ -120,12 +120,12 @@ public class Butterfly : MonoBehaviour
         {
             SetVelocity();
             if (UnityEngine.Random.value > 0.5)
-                switchDirection += UnityEngine.Random.value;
+                switchInterval += UnityEngine.Random.value;
             else
-                switchDirection -= UnityEngine.Random.value;
+                switchInterval -= UnityEngine.Random.value;
 
-            if (switchDirection < 1)
-                switchDirection = 1 + UnityEngine.Random.value;
+            if (switchInterval < 1)
+                switchInterval = 1 + UnityEngine.Random.value;
 
             curTime = 0;
         }

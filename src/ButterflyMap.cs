@@ -15,7 +15,7 @@ public class ButterflyMap : MonoBehaviour {
 	/// Seconds between random velocity changes. It drifts by up to ±1 each time and is reset to 1
 	/// to 2 when it falls below 1.
 	/// </summary>
-	private float switchDirection = 3f;
+	private float switchInterval = 3f;
 	private float curTime;
 	private Rigidbody rigid;
 	private GameObject player;
@@ -95,18 +95,18 @@ public class ButterflyMap : MonoBehaviour {
 			velocity.y = velocity.y * -1;
 		}
 
-		if (curTime < switchDirection) {
+		if (curTime < switchInterval) {
 			curTime += 1f * Time.deltaTime;
 		} else {
 			SetVelocity();
 			if (UnityEngine.Random.value > 0.5) {
-				switchDirection += UnityEngine.Random.value;
+				switchInterval += UnityEngine.Random.value;
 			} else {
-				switchDirection -= UnityEngine.Random.value;
+				switchInterval -= UnityEngine.Random.value;
 			}
 			
-			if (switchDirection < 1) {
-				switchDirection = 1f + UnityEngine.Random.value;
+			if (switchInterval < 1) {
+				switchInterval = 1f + UnityEngine.Random.value;
 			}
 			curTime = 0;
 		}

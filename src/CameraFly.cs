@@ -72,7 +72,7 @@ public class CameraFly : MonoBehaviour
 	{
 		// The intro shot is set on the first frame, 1 unit behind ViewCam. The player stays paused
 		// with the UI hidden until a tap.
-		MoveToPositionImmidiately (viewCam.position, 1, new Vector3 (30.0f, 270.0f, 0));
+		MoveToPositionImmediately (viewCam.position, 1, new Vector3 (30.0f, 270.0f, 0));
 
 		playerControl.EnableFaceCamera (false);
 		playerControl.EnableCameraButton (false, 0.0f);
@@ -206,7 +206,7 @@ public class CameraFly : MonoBehaviour
 
 
 
-	void	MoveToPositionImmidiately(Vector3 target, float distance, Vector3 rotation)				
+	void	MoveToPositionImmediately(Vector3 target, float distance, Vector3 rotation)				
 	{
 		Vector3 sourcePos = transform.position;
 

@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour
 	public event OnStateChangeHandler OnStateChange;
 
 	/// <summary>
-	/// Requires instance to be set. Level arrays are allocated before LoadPlayerPerfs, which writes
+	/// Requires instance to be set. Level arrays are allocated before LoadPlayerPrefs, which writes
 	/// into them, and ads are started last because they read no_ads loaded there.
 	/// </summary>
 	private static void Initialize(){
@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
 			levelInfo[i] = new LevelInfo(i+1);
 		}
 
-		instance.LoadPlayerPerfs();
+		instance.LoadPlayerPrefs();
 		instance.InitAds();
 
 	}
@@ -186,7 +186,7 @@ public class GameManager : MonoBehaviour
 	private void InitAds()
 	{
 		StartCoroutine(CheckInternetConnection());  // Internet Connection
-		InitAdMObRewardedVideo();  // AdMob
+		InitAdMobRewardedVideo();  // AdMob
 		RequestInterstitial();
 		InitAdBuddiz();  // AdBuddiz
 		InitAppLovin (); // AppLovin
@@ -209,14 +209,14 @@ public class GameManager : MonoBehaviour
 		if (levelStars.Length == data.levelStars.Length) {
 			levelStars = data.levelStars;
 		}
-		if (levelMaxScores.Length == data.levelMaxcScores.Length) {
-			levelMaxScores = data.levelMaxcScores;
+		if (levelMaxScores.Length == data.levelMaxScores.Length) {
+			levelMaxScores = data.levelMaxScores;
 		}
 		
 		this.currLevel = data.currLevel;
 		this.maxUnlockedLevel = data.maxUnlockedLevel;
 		
-		if (data.levelScores.Length < levelScores.Length || data.levelStars.Length < levelStars.Length || data.levelMaxcScores.Length < levelMaxScores.Length) {
+		if (data.levelScores.Length < levelScores.Length || data.levelStars.Length < levelStars.Length || data.levelMaxScores.Length < levelMaxScores.Length) {
 			// A save with fewer entries than MAX_LEVEL means the game gained levels since it was
 			// written; if the player stood on the last old level, move them onto the first new one
 			// so it is unlocked.
@@ -231,8 +231,8 @@ public class GameManager : MonoBehaviour
 					levelStars[i] = -1;
 				}
 				else {
-					if (i < data.levelMaxcScores.Length) {
-						levelMaxScores[i] = data.levelMaxcScores[i];
+					if (i < data.levelMaxScores.Length) {
+						levelMaxScores[i] = data.levelMaxScores[i];
 					}
 					
 					if (i < data.levelScores.Length) {
@@ -453,9 +453,9 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Initialize and provide event listner for AdMob rewarded videos.
 	/// </summary>
-	private void InitAdMObRewardedVideo()
+	private void InitAdMobRewardedVideo()
 	{
-		Debug.Log ("============== HEDGY ============== ADMOB REWARD::: InitAdMObRewardedVideo()");
+		Debug.Log ("============== HEDGY ============== ADMOB REWARD::: InitAdMobRewardedVideo()");
 
 		rewardBasedVideo = RewardBasedVideoAd.Instance;
 
@@ -675,13 +675,13 @@ public class GameManager : MonoBehaviour
 			}
 			//ADMOB: If an ad is loaded, then we show it.
 			else if (interstitial != null && interstitial.IsLoaded()) {
-				ShowADMobInterstitial();
+				ShowAdMobInterstitial();
 			} else {
 				NoInterstitial();
 			}
 		} else if(showAdMobFirst) {
 			if (interstitial != null && interstitial.IsLoaded()) {
-				ShowADMobInterstitial();
+				ShowAdMobInterstitial();
 			}
 				//APPLOVIN
 			else if (AppLovin.HasPreloadedInterstitial()){
@@ -703,7 +703,7 @@ public class GameManager : MonoBehaviour
 		});
 	}
 	
-	private void ShowADMobInterstitial()
+	private void ShowAdMobInterstitial()
 	{
 		if (no_ads) {
 			return;
@@ -843,12 +843,12 @@ public class GameManager : MonoBehaviour
 	}
 
 	
-	private void LoadPlayerPerfs(){
+	private void LoadPlayerPrefs(){
 		Debug.Log (" ===================== SYSINFO DEVICE ID: " + SystemInfo.deviceUniqueIdentifier);
 		
-		int[] _tmpRecords 	= new int[1];
-		int[] _tmpRecords2 	= new int[1];
-		int[] _tmpRecords3 	= new int[1];
+		int[] storedScores 	= new int[1];
+		int[] storedMaxScores 	= new int[1];
+		int[] storedStars 	= new int[1];
 
 		if (PlayerPrefs.HasKey (MUSIC_VOLUME)) {
 			this.musicVolume = PlayerPrefs.GetFloat (MUSIC_VOLUME);
@@ -886,15 +886,15 @@ public class GameManager : MonoBehaviour
 		
 		//Load players data
 		if (PlayerPrefs.HasKey (LEVEL_MAXSCORES)) {
-			_tmpRecords2 = PlayerPrefsX.GetIntArray (LEVEL_MAXSCORES);
+			storedMaxScores = PlayerPrefsX.GetIntArray (LEVEL_MAXSCORES);
 		}
 
 		if (PlayerPrefs.HasKey (LEVEL_SCORES)) {
-			_tmpRecords = PlayerPrefsX.GetIntArray (LEVEL_SCORES);
+			storedScores = PlayerPrefsX.GetIntArray (LEVEL_SCORES);
 		}
 
 		if (PlayerPrefs.HasKey (LEVEL_STARS)) {
-			_tmpRecords3 = PlayerPrefsX.GetIntArray (LEVEL_STARS);
+			storedStars = PlayerPrefsX.GetIntArray (LEVEL_STARS);
 		} else {
 			for (int i=0; i < MAX_LEVEL; i++) {
 				levelStars[i] = -1;
@@ -905,7 +905,7 @@ public class GameManager : MonoBehaviour
 		// currLevel on its last entry, e.g. 40 entries and currLevel 40, moves the player to level
 		// 41 and unlocks it. A length of 1 means nothing was stored, because the placeholders
 		// start with one element.
-		if (_tmpRecords.Length > 1 && _tmpRecords.Length < levelScores.Length && this.currLevel == _tmpRecords.Length) {
+		if (storedScores.Length > 1 && storedScores.Length < levelScores.Length && this.currLevel == storedScores.Length) {
 			this.currLevel++;
 			this.maxUnlockedLevel++;
 		}
@@ -913,31 +913,31 @@ public class GameManager : MonoBehaviour
 		// Stored arrays are only used when all three were found; otherwise the freshly allocated
 		// arrays stay at zero, apart from stars, which are set to -1 above when no star key
 		// exists.
-		if (_tmpRecords2.Length > 1 && _tmpRecords.Length > 1 && _tmpRecords3.Length > 1) {
+		if (storedMaxScores.Length > 1 && storedScores.Length > 1 && storedStars.Length > 1) {
 			for (int i=0; i<MAX_LEVEL; i++) {
 				// A star value of -1 marks a level without a recorded result; PopulateLevelInfo
 				// relies on this to tell whether the last level was finished.
-				if (i >= _tmpRecords3.Length) {
+				if (i >= storedStars.Length) {
 					levelStars[i] = -1;
 				}
 				else {
-					if (i < _tmpRecords2.Length) {
-						levelMaxScores[i] = _tmpRecords2[i];
+					if (i < storedMaxScores.Length) {
+						levelMaxScores[i] = storedMaxScores[i];
 					}
 					
-					if (i < _tmpRecords.Length) {
-						levelScores[i] = _tmpRecords[i];
+					if (i < storedScores.Length) {
+						levelScores[i] = storedScores[i];
 					}
-					if (i < _tmpRecords3.Length) {
-						levelStars[i] = _tmpRecords3[i];
+					if (i < storedStars.Length) {
+						levelStars[i] = storedStars[i];
 					}
 				}
 			}
 		}
 		
-		_tmpRecords2 = null;
-		_tmpRecords = null;
-		_tmpRecords3 = null;
+		storedMaxScores = null;
+		storedScores = null;
+		storedStars = null;
 
 		// Load rated
 		if (PlayerPrefs.HasKey (RATED)) {

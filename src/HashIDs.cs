@@ -31,7 +31,7 @@ public class HashIDs : MonoBehaviour {
 	[HideInInspector] public int hitTrigger;
 	[HideInInspector] public int deathBool;
 	[HideInInspector] public int deathState;
-	[HideInInspector] public int swimSwampTrigger;
+	[HideInInspector] public int swimmingTrigger;
 	[HideInInspector] public int victoryTrigger;
 	[HideInInspector] public int strikeLeftTrigger;
 	[HideInInspector] public int strikeRightTrigger;
@@ -93,7 +93,7 @@ public class HashIDs : MonoBehaviour {
 		deathBool = Animator.StringToHash("Death");
 		deathState = Animator.StringToHash("Death");
 		// The field name differs from the string; the Animator parameter is named "Swimming".
-		swimSwampTrigger = Animator.StringToHash("Swimming");
+		swimmingTrigger = Animator.StringToHash("Swimming");
 		victoryTrigger = Animator.StringToHash("Victory");
 		strikeLeftTrigger = Animator.StringToHash("Strike_Left");
 		strikeRightTrigger = Animator.StringToHash("Strike_Right");

@@ -587,12 +587,12 @@ public class LevelController : MonoBehaviour {
 		file.Dispose();
 		
 		//Now load the level and create objects
-		BinaryFormatter bf2 = new BinaryFormatter();
+		BinaryFormatter bf = new BinaryFormatter();
 		
 		// The stream must deserialize as GameLevelBinHolder, or the cast throws. Every array
 		// passed below must be non-null, because CreateBinObjectsByName reads Length without a
 		// null check.
-		GameLevelBinHolder levelHolder = (GameLevelBinHolder) bf2.Deserialize(ms);
+		GameLevelBinHolder levelHolder = (GameLevelBinHolder) bf.Deserialize(ms);
 		ms.Close();
 		
 		CreateBinObjectsByName(levelHolder.walls, ObjectType.walls);
@@ -648,9 +648,9 @@ public class LevelController : MonoBehaviour {
 		
 		if(File.Exists(filePath))
 		{
-			BinaryFormatter bf2 = new BinaryFormatter();
+			BinaryFormatter bf = new BinaryFormatter();
 			FileStream file = File.Open(filePath, FileMode.Open);
-			GameLevelBinHolder levelHolder = (GameLevelBinHolder) bf2.Deserialize(file);
+			GameLevelBinHolder levelHolder = (GameLevelBinHolder) bf.Deserialize(file);
 			
 			file.Close();
 			
@@ -961,15 +961,15 @@ public class LevelController : MonoBehaviour {
 				break;
 				
 			case ObjectType.magics_defence:
-				Transform magicD = InstantiateObject(coord, magicPlaceDefence, magicPlacesDefence);
+				InstantiateObject(coord, magicPlaceDefence, magicPlacesDefence);
 				
 				break;
 			case ObjectType.magics_water:
-				Transform magicW = InstantiateObject(coord, magicPlaceWater, magicPlacesWater);
+				InstantiateObject(coord, magicPlaceWater, magicPlacesWater);
 				
 				break;
 			case ObjectType.magics_map:
-				Transform magicM = InstantiateObject(coord, magicPlaceMap, magicPlacesMap);
+				InstantiateObject(coord, magicPlaceMap, magicPlacesMap);
 				
 				break;
 				
@@ -1211,15 +1211,15 @@ public class LevelController : MonoBehaviour {
 				break;
 				
 			case ObjectType.magics_defence:
-				Transform magicD = InstantiateObject(coord, magicPlaceDefence, magicPlacesDefence);
+				InstantiateObject(coord, magicPlaceDefence, magicPlacesDefence);
 				
 				break;
 			case ObjectType.magics_water:
-				Transform magicW = InstantiateObject(coord, magicPlaceWater, magicPlacesWater);
+				InstantiateObject(coord, magicPlaceWater, magicPlacesWater);
 				
 				break;
 			case ObjectType.magics_map:
-				Transform magicM = InstantiateObject(coord, magicPlaceMap, magicPlacesMap);
+				InstantiateObject(coord, magicPlaceMap, magicPlacesMap);
 				
 				break;
 				
@@ -1305,7 +1305,7 @@ public class LevelController : MonoBehaviour {
 				Transform parentObject
 		) 
 	{
-		Transform hint = (Transform) 
+		Transform hintObj = (Transform) 
 		Transform.Instantiate(
 				//Initialization parameters
 				objectToInstantiate, 
@@ -1314,12 +1314,12 @@ public class LevelController : MonoBehaviour {
 		);
 		
 		// The hint id comes from msg_id in XML or id in binary. A missing id gives 0.
-		Hint hintComp = hint.gameObject.GetComponent<Hint>();
+		Hint hintComp = hintObj.gameObject.GetComponent<Hint>();
 		
 		hintComp.messageID = coord.Id;
 		
-		if(hint && parentObject) {
-			hint.parent = parentObject.transform;
+		if(hintObj && parentObject) {
+			hintObj.parent = parentObject.transform;
 		}
 	}
 	
@@ -1349,8 +1349,8 @@ public class LevelController : MonoBehaviour {
 				Quaternion.Euler(0f, 0f, 0f)
 			);
 			
-			Transform goRotatorName = go.Find(coord.rotName);
-			goRotatorName.localRotation = Quaternion.Euler(coord.rotX, coord.rotY, coord.rotZ);
+			Transform rotatedChild = go.Find(coord.rotName);
+			rotatedChild.localRotation = Quaternion.Euler(coord.rotX, coord.rotY, coord.rotZ);
 		}
 
 		if(go && parentObject) {
@@ -1509,8 +1509,8 @@ public class LevelController : MonoBehaviour {
 		return res;
 	}
 	
-	private bool ParseRotationField(XmlNode node, string name, out float res) {
-		bool r = false;
+	private bool ParseRotationField(XmlNode node, string name, out float value) {
+		bool res = false;
 		
 		// A field whose text is "rand" is drawn from [min, max) using its min and max attributes.
 		// Any other text must parse as a float, or the whole object fails to parse.
@@ -1518,18 +1518,18 @@ public class LevelController : MonoBehaviour {
 			float max = 0f;
 			float min = 0f;
 			
-			r = 
+			res = 
 				float.TryParse(node.SelectSingleNode(name).Attributes["min"].Value, out min) &&
 				float.TryParse(node.SelectSingleNode(name).Attributes["max"].Value, out max);
 			
 			// This draws even when parsing min or max failed. The result is still reported as
-			// failure through r, so the caller stops loading.
-			res = UnityEngine.Random.Range(min, max);
+			// failure through res, so the caller stops loading.
+			value = UnityEngine.Random.Range(min, max);
 		} else {
-			r = float.TryParse(node.SelectSingleNode(name).InnerText, out res);
+			res = float.TryParse(node.SelectSingleNode(name).InnerText, out value);
 		}
 		
-		return r;
+		return res;
 	}
 	
 	private void CountFoods() {

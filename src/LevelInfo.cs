@@ -40,7 +40,7 @@ public class LevelInfo {
 
     public void setLevelScore(int scr){
         levelScore = scr;
-        coutStarts();
+        countStars();
     }
     public int getLevelScore(){
         return levelScore;
@@ -50,7 +50,7 @@ public class LevelInfo {
     /// A score above the total falls to the else branch and gets 0 stars; only an exact match with
     /// the total gives 3.
     /// </summary>
-    private void coutStarts(){
+    private void countStars(){
         if(levelScore>=firstPart && levelScore<secondPart){
             starsCount = 1;
         }else if(levelScore>=secondPart && levelScore<totalScore){

@@ -67,7 +67,7 @@ public class MagicPanel : MonoBehaviour {
         magicPanelText.text = txt;
     }
 
-    public void ActicatePanelText(bool val) {
+    public void ActivatePanelText(bool val) {
         magicPanelText.gameObject.SetActive(val);
     }
 

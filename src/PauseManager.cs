@@ -374,15 +374,15 @@ public class PauseManager : MonoBehaviour {
     }
 
     // Helper method.
-    private void EnableUIElements ( bool var ) {
-        UI_Panel.SetActive(var);
-        pauseButton.SetActive(var);
-        photoButton.SetActive(var);
+    private void EnableUIElements ( bool val ) {
+        UI_Panel.SetActive(val);
+        pauseButton.SetActive(val);
+        photoButton.SetActive(val);
 
-        if(var && GM.mapActive) {
-            mapButton.SetActive(var);
-        } else if (!var &&  mapButton.activeInHierarchy) {
-            mapButton.SetActive(var);
+        if(val && GM.mapActive) {
+            mapButton.SetActive(val);
+        } else if (!val &&  mapButton.activeInHierarchy) {
+            mapButton.SetActive(val);
         }
     }
 
@@ -390,18 +390,18 @@ public class PauseManager : MonoBehaviour {
     /// Only the control set for the current input type is toggled: 2 is the joystick, 4 the
     /// buttons, 1 the gyroscope spot and line. Any other type toggles nothing.
     /// </summary>
-    public void EnableAllUI ( bool var ) {
+    public void EnableAllUI ( bool val ) {
 
         // Joystick input type
         if(GM.GetInputType() == 2) {
-            joyStick.SetActive(var);
+            joyStick.SetActive(val);
         // Buttons input type
         } else if(GM.GetInputType() == 4) {
-            buttons.SetActive(var);
+            buttons.SetActive(val);
         // Gyroscope input type
         } else if (GM.GetInputType() == 1) {
-            directionalSpot.SetActive(var);
-            directionLine.SetActive(var);
+            directionalSpot.SetActive(val);
+            directionLine.SetActive(val);
         }
     }
 

@@ -92,12 +92,12 @@ public class PhotoCamera : MonoBehaviour {
 	/// for the file the capture writes.
 	/// </summary>
 	private IEnumerator ProcessTakingPhoto () {
-		yield return PositonCamera ();
+		yield return PositionCamera ();
 		yield return TakePhoto ();
 		yield return LoadPhoto ();
 	}
 
-	private IEnumerator PositonCamera () {
+	private IEnumerator PositionCamera () {
 		StartCoroutine(camFly.ShowPhoto());
 		
 		// Waits a frame per check. If positionReady never becomes true, the photo is never taken.

@@ -43,7 +43,7 @@ public class PlaceRandomObjects : MonoBehaviour {
 		bool correct = false;
         RaycastHit hit;
         float x, z;
-		int dummyCtr = 0;
+		int placedCount = 0;
         for (int i = 0; i < this.maxObjects; i++)
         {
 			obj = InstantiateObject(prefab, parent);
@@ -71,12 +71,12 @@ public class PlaceRandomObjects : MonoBehaviour {
 				// copy stays wherever it last moved, uncounted.
 				if (correct)
 				{
-					dummyCtr++;
+					placedCount++;
 					break;
 				}
 			}
  		}
-		Debug.Log("OBJECTS PLACED: " + dummyCtr);
+		Debug.Log("OBJECTS PLACED: " + placedCount);
     }
 
     //========================

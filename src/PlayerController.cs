@@ -299,7 +299,7 @@ public class PlayerController : MonoBehaviour {
 
 	void Swim(bool river) {
 		if (isDead() || drowning) return;
-		anim.SetTrigger(hash.swimSwampTrigger);
+		anim.SetTrigger(hash.swimmingTrigger);
 		if (!GM.waterActive) {
 			Drown();
 			return;
@@ -354,7 +354,7 @@ public class PlayerController : MonoBehaviour {
 		magicPanel.SetPanelImage(type);
 		magicPanel.ActivateIcon(true);
 		magicPanel.SetPanelText(GameManager.I18N[msg].ToString());
-		magicPanel.ActicatePanelText(true);
+		magicPanel.ActivatePanelText(true);
 		magicPanel.ActivateMessage(false);
 		magicPanel.ActivateOkButton(true);
 		magicPanel.ActivateCancelButton(true);
@@ -399,7 +399,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void MagicResult(int msg) {
-		magicPanel.ActicatePanelText(false);
+		magicPanel.ActivatePanelText(false);
 		magicPanel.SetMessage(GameManager.I18N[msg].ToString());
 		magicPanel.ActivateMessage(true);
 		magicPanel.ActivateOkButton(false);

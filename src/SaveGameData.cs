@@ -9,7 +9,7 @@ using System.IO;
 public class SaveGameData {
 	public int[] levelScores;
 	public int[] levelStars;
-	public int[] levelMaxcScores;
+	public int[] levelMaxScores;
 	public int maxLevel;
 	public int currLevel;
 	public int maxUnlockedLevel;
@@ -17,7 +17,7 @@ public class SaveGameData {
 	public SaveGameData(int[] levelScores, int[] levelStars, int[] levelMaxScores, int maxLevel, int currLevel, int maxUnlockedLevel) {
 		this.levelScores = levelScores;
 		this.levelStars = levelStars;
-		this.levelMaxcScores = levelMaxScores;
+		this.levelMaxScores = levelMaxScores;
 		this.maxLevel = maxLevel;
 		this.currLevel = currLevel;
 		this.maxUnlockedLevel = maxUnlockedLevel;
@@ -26,7 +26,7 @@ public class SaveGameData {
 	public byte[] ToBytes() {
 		MemoryStream ms = new MemoryStream();
 		BinaryWriter w = new BinaryWriter(ms);
-		foreach (int[] a in new int[][] { levelScores, levelStars, levelMaxcScores }) {
+		foreach (int[] a in new int[][] { levelScores, levelStars, levelMaxScores }) {
 			w.Write(a.Length);
 			foreach (int v in a) w.Write(v);
 		}
