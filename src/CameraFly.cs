@@ -63,7 +63,7 @@ public class CameraFly : MonoBehaviour
 		initialPosition = transform.position;
 		initialRotation = transform.rotation.eulerAngles;
 
-		hintText = GameManager.I18N [45].ToString ();
+		hintText = GameManager.I18N [Messages.SAFE].ToString ();
 	}
 
 
@@ -144,7 +144,7 @@ public class CameraFly : MonoBehaviour
 		hint.SetActive (true);
 
 
-		StartCoroutine (DisableHint (6.0f));											
+		StartCoroutine (DisableHint (Constants.HINT_DELAY));											
 	}
 
 

@@ -69,7 +69,7 @@ public class FollowPlayer : MonoBehaviour
 	/// </summary>
 	void Calibrate ()
 	{
-		float target_ratio 	= 1.777777777777778f;
+		float target_ratio 	= 16f / 9f;
 		float window_ratio 	= (float)Screen.width / (float)Screen.height;
 		float scale_height 	= window_ratio / target_ratio;
 

@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
 
 	public void Reset()
 	{
-		gameResult = 0;
+		gameResult = Constants.RESULT_UNKNOWN;
 		defenceActive = false;
 		mapActive = false;
 		waterActive = false;
@@ -975,7 +975,7 @@ public class GameManager : MonoBehaviour
 		if (PlayerPrefs.HasKey (INPUT_TYPE)) {
 			inputType = PlayerPrefs.GetInt(INPUT_TYPE);
 		} else {
-			inputType = 1;
+			inputType = Constants.INPUT_TYPE_TOUCH;
 		}
 		
 		if (PlayerPrefs.HasKey (LANGUAGE)) {
@@ -988,7 +988,7 @@ public class GameManager : MonoBehaviour
 		if (PlayerPrefs.HasKey (INPUT_POSITION)) {
 			inputPosition = PlayerPrefs.GetInt(INPUT_POSITION);
 		} else {
-			inputPosition = 1;
+			inputPosition = Constants.INPUT_POS_RIGHT;
 		}
 	}
 	
@@ -999,7 +999,7 @@ public class GameManager : MonoBehaviour
 	public void IncrementSaveCounter()
 	{
 		saveCounter += 1;
-		if (saveCounter > 4)
+		if (saveCounter > Constants.MAX_SAVE_COUNT)
 			saveCounter = 1;
 	}
 	
@@ -1014,9 +1014,9 @@ public class GameManager : MonoBehaviour
 			levelInfo [i].setLevelScore (levelScores [i]);
 			levelInfo [i].setTotalScore (levelMaxScores [i]);
 			levelInfo [i].setStarsCount (levelStars [i]);
-			// Index 49 is the last level when MAX_LEVEL is 50; any star value of 0 or more there
+			// Index MAX_LEVEL - 1 is the last level; any star value of 0 or more there
 			// means the map end was already reached.
-			if (i == 49 && levelStars[i] >= 0) {
+			if (i == MAX_LEVEL - 1 && levelStars[i] >= 0) {
 					this.mapEndReached = true;
 			}
 		}
@@ -1071,10 +1071,10 @@ public class GameManager : MonoBehaviour
 	public void SetSoundEnabled(bool val) {
 		this.soundEnabled = val;
 		if (val) {
-			mixer.SetFloat(SND_ENABLED, 0f);
+			mixer.SetFloat(SND_ENABLED, Constants.MAX_VOLUME);
 		} else {
 			// -80 dB is the lowest attenuation the Unity mixer accepts, which silences the group.
-			mixer.SetFloat(SND_ENABLED, -80f);
+			mixer.SetFloat(SND_ENABLED, Constants.MIN_VOLUME);
 		}
 		if (val) {
 			PlayerPrefs.SetInt(SND_ENABLED, 1);

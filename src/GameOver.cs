@@ -76,7 +76,7 @@ public class GameOver : MonoBehaviour
 		
 		// A victory saves PlayerPrefs before the counter starts. The level is advanced and the
 		// cloud save is written only after the count finishes.
-		if(GM.gameResult == 1)	// Victory
+		if(GM.gameResult == Constants.RESULT_VICTORY)	// Victory
 		{
 			PlayerPrefs.Save();
 			
@@ -87,7 +87,7 @@ public class GameOver : MonoBehaviour
 			// value.
 			starScorePart = totalScore / 3;
 		}
-		else if(GM.gameResult == 2) // Fail
+		else if(GM.gameResult == Constants.RESULT_FAIL) // Fail
 		{
 			failScr.SetActive(true);
 			audio.clip = fail;
@@ -108,11 +108,11 @@ public class GameOver : MonoBehaviour
 	/// </summary>
 	void SetTexts()
 	{
-		loadingText.text = GameManager.I18N[28].ToString();
-		failText.text = GameManager.I18N[36].ToString();
-		levelFailText.text = GameManager.I18N[37].ToString();
-		victoryText.text = GameManager.I18N[38].ToString();
-		scoreTextString = GameManager.I18N[39].ToString();
+		loadingText.text = GameManager.I18N[Messages.LOADING].ToString();
+		failText.text = GameManager.I18N[Messages.LOST].ToString();
+		levelFailText.text = GameManager.I18N[Messages.LVL_FAILED].ToString();
+		victoryText.text = GameManager.I18N[Messages.VICTORY].ToString();
+		scoreTextString = GameManager.I18N[Messages.SCORE].ToString();
 		scoreText.text = scoreTextString;
 		
 		SetFonts();

@@ -44,7 +44,7 @@ public class GoalManager : MonoBehaviour
 		if(other.gameObject == player && !entered)
 		{
 			entered = true;
-			GM.gameResult = 1;
+			GM.gameResult = Constants.RESULT_VICTORY;
 			// The score is stored before the scene change so GameOver can read it from GM.
 			GM.setLevelScore(playerControl.getScore());
 			playerControl.EnableControls(false);

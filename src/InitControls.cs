@@ -52,25 +52,25 @@ public class InitControls : MonoBehaviour {
     public void ToggleTouch(bool val)
     {
         if (touchToggle.isOn)
-            GM.SetInputType(1);
+            GM.SetInputType(Constants.INPUT_TYPE_TOUCH);
     }
 
     public void ToggleJoystick(bool val)
     {
         if (joystickToggle.isOn)
-            GM.SetInputType(2);
+            GM.SetInputType(Constants.INPUT_TYPE_JOYSTICK);
     }
 
     public void ToggleButtons(bool val)
     {
         // Buttons map to input type 4 and gyro to 3, so the codes do not follow toggle order.
         if (buttonsToggle.isOn)
-            GM.SetInputType(4);
+            GM.SetInputType(Constants.INPUT_TYPE_BUTTONS);
     }
     public void ToggleGyro(bool val)
     {
         if (gyroToggle.isOn)
-            GM.SetInputType(3);
+            GM.SetInputType(Constants.INPUT_TYPE_GYRO);
     }
     public void OKButton()
     {

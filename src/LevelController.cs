@@ -401,28 +401,28 @@ public class LevelController : MonoBehaviour {
 	private void SetTexts() {
 		// The indexes pick entries from GameManager.I18N. The same index serves both the in-game
 		// caption and its init-screen twin, for example 7 for touch and 8 for joy.
-		loadingCaption.text = GameManager.I18N[28].ToString();
-		pauseCaption.text = GameManager.I18N[12].ToString();
-		musicCaption.text = GameManager.I18N[3].ToString();
-		soundCaption.text = GameManager.I18N[4].ToString();
-		controlCaption.text = GameManager.I18N[6].ToString();
-		touchCaption.text = GameManager.I18N[7].ToString();
+		loadingCaption.text = GameManager.I18N[Messages.LOADING].ToString();
+		pauseCaption.text = GameManager.I18N[Messages.PAUSED].ToString();
+		musicCaption.text = GameManager.I18N[Messages.MUSIC_VOLUME].ToString();
+		soundCaption.text = GameManager.I18N[Messages.EFFECTS_VOLUME].ToString();
+		controlCaption.text = GameManager.I18N[Messages.CONTROL_TYPE].ToString();
+		touchCaption.text = GameManager.I18N[Messages.TOUCHPAD].ToString();
 		
-		gyroCaption.text = GameManager.I18N[9].ToString();
-		joyCaption.text = GameManager.I18N[8].ToString();
-		buttonsCaption.text = GameManager.I18N[20].ToString();
-		continueCaption.text = GameManager.I18N[13].ToString();
+		gyroCaption.text = GameManager.I18N[Messages.GYROSCOPE].ToString();
+		joyCaption.text = GameManager.I18N[Messages.JOYSTICK].ToString();
+		buttonsCaption.text = GameManager.I18N[Messages.BUTTONS].ToString();
+		continueCaption.text = GameManager.I18N[Messages.CONTINUE].ToString();
 		
-		reloadCaption.text = GameManager.I18N[14].ToString();
-		quitCaption.text = GameManager.I18N[11].ToString();
-		rightCaption.text = GameManager.I18N[19].ToString();
-		leftCaption.text = GameManager.I18N[18].ToString();
+		reloadCaption.text = GameManager.I18N[Messages.RESTART].ToString();
+		quitCaption.text = GameManager.I18N[Messages.QUIT].ToString();
+		rightCaption.text = GameManager.I18N[Messages.RIGHT].ToString();
+		leftCaption.text = GameManager.I18N[Messages.LEFT].ToString();
 		
-		initCaption.text = GameManager.I18N[40].ToString();
-		itouchCaption.text = GameManager.I18N[7].ToString();
-		ijoyCaption.text = GameManager.I18N[8].ToString();
-		ibuttonsCaption.text = GameManager.I18N[20].ToString();
-		igyroCaption.text = GameManager.I18N[9].ToString();
+		initCaption.text = GameManager.I18N[Messages.CHOOSE_CONTROL].ToString();
+		itouchCaption.text = GameManager.I18N[Messages.TOUCHPAD].ToString();
+		ijoyCaption.text = GameManager.I18N[Messages.JOYSTICK].ToString();
+		ibuttonsCaption.text = GameManager.I18N[Messages.BUTTONS].ToString();
+		igyroCaption.text = GameManager.I18N[Messages.GYROSCOPE].ToString();
 		
 		SetFonts();
 	}

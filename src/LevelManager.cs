@@ -19,7 +19,7 @@ public class LevelManager : MonoBehaviour {
 		levelText = GetComponent<Text>();		
 
 		// Looked up once here, so SetCurrentLevel never reads the localized table again.
-		levelString = GameManager.I18N [16].ToString ();
+		levelString = GameManager.I18N [Messages.LEVEL].ToString ();
 	}
 
 	public void SetCurrentLevel(){

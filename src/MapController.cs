@@ -43,8 +43,8 @@ public class MapController : MonoBehaviour {
     }
 
     private void SetTexts () {
-        continueText.text = GameManager.I18N [35].ToString ();
-        loadingText.text = GameManager.I18N [28].ToString ();
+        continueText.text = GameManager.I18N [Messages.TO_BE].ToString ();
+        loadingText.text = GameManager.I18N [Messages.LOADING].ToString ();
 
         SetFonts ();
     }
@@ -88,7 +88,7 @@ public class MapController : MonoBehaviour {
                     }
                     // The first level point past 50 is hidden and the loop stops, so no later
                     // sibling is processed or starred.
-                    if (level.levelNumber > 50) {
+                    if (level.levelNumber > GameManager.MAX_LEVEL) {
                         child.gameObject.SetActive (false);
                         break;
                     }

@@ -209,34 +209,34 @@ public class MenuController : MonoBehaviour {
     /// loadingCaption.
     /// </summary>
     public void SetTexts () {
-        settingsCaption.text = GameManager.I18N [2].ToString ();
-        musicCaption.text = GameManager.I18N [3].ToString ();
-        effectsCaption.text = GameManager.I18N [4].ToString ();
-        languageCaption.text = GameManager.I18N [5].ToString ();
+        settingsCaption.text = GameManager.I18N [Messages.SETTINGS].ToString ();
+        musicCaption.text = GameManager.I18N [Messages.MUSIC_VOLUME].ToString ();
+        effectsCaption.text = GameManager.I18N [Messages.EFFECTS_VOLUME].ToString ();
+        languageCaption.text = GameManager.I18N [Messages.LANGUAGE].ToString ();
         // Copies the caption just set so both language titles always match.
         languageWindowCaption.text = languageCaption.text;
-        controlCaption.text = GameManager.I18N [6].ToString ();
-        touchCaption.text = GameManager.I18N [7].ToString ();
-        joyCaption.text = GameManager.I18N [8].ToString ();
-        gyroCaption.text = GameManager.I18N [9].ToString ();
-        buttonsCaption.text = GameManager.I18N [20].ToString ();
-        credCaption.text = GameManager.I18N [10].ToString ();
-        creditsCaption.text = GameManager.I18N [10].ToString ();
-        quitCaption.text = GameManager.I18N [11].ToString ();
-        leftCaption.text = GameManager.I18N [18].ToString ();
-        rightCaption.text = GameManager.I18N [19].ToString ();
-        rateCaption.text = GameManager.I18N [27].ToString ();
-        loadingCaption.text = GameManager.I18N [28].ToString ();
-        progrCaption.text = GameManager.I18N [29].ToString ();
-        artCaption.text = GameManager.I18N [30].ToString ();
-        musicianCaption.text = GameManager.I18N [31].ToString ();
-        sfxCaption.text = GameManager.I18N [33].ToString ();
-        musicianDesc.text = GameManager.I18N [32].ToString ();
-        sfxDesc.text = GameManager.I18N [34].ToString ();
-        shopText.text = GameManager.I18N [46].ToString ();
+        controlCaption.text = GameManager.I18N [Messages.CONTROL_TYPE].ToString ();
+        touchCaption.text = GameManager.I18N [Messages.TOUCHPAD].ToString ();
+        joyCaption.text = GameManager.I18N [Messages.JOYSTICK].ToString ();
+        gyroCaption.text = GameManager.I18N [Messages.GYROSCOPE].ToString ();
+        buttonsCaption.text = GameManager.I18N [Messages.BUTTONS].ToString ();
+        credCaption.text = GameManager.I18N [Messages.CREDITS].ToString ();
+        creditsCaption.text = GameManager.I18N [Messages.CREDITS].ToString ();
+        quitCaption.text = GameManager.I18N [Messages.QUIT].ToString ();
+        leftCaption.text = GameManager.I18N [Messages.LEFT].ToString ();
+        rightCaption.text = GameManager.I18N [Messages.RIGHT].ToString ();
+        rateCaption.text = GameManager.I18N [Messages.RATE].ToString ();
+        loadingCaption.text = GameManager.I18N [Messages.LOADING].ToString ();
+        progrCaption.text = GameManager.I18N [Messages.PROGR_DESC].ToString ();
+        artCaption.text = GameManager.I18N [Messages.ART_DESC].ToString ();
+        musicianCaption.text = GameManager.I18N [Messages.MUSIC].ToString ();
+        sfxCaption.text = GameManager.I18N [Messages.SOUND_FX].ToString ();
+        musicianDesc.text = GameManager.I18N [Messages.MUSIC_NAME].ToString ();
+        sfxDesc.text = GameManager.I18N [Messages.SOUND_NAME].ToString ();
+        shopText.text = GameManager.I18N [Messages.ADS].ToString ();
         // Kept in fields because the message panel text is set later, during a saved-game load.
-        no_internet = GameManager.I18N [42].ToString ();
-        loadingText = GameManager.I18N [28].ToString ();
+        no_internet = GameManager.I18N [Messages.NO_INTERNET].ToString ();
+        loadingText = GameManager.I18N [Messages.LOADING].ToString ();
 
         // Fonts are reapplied each time because a language switch may need a different script
         // font.
@@ -539,7 +539,7 @@ public class MenuController : MonoBehaviour {
     /// Deactivation waits 0.2 s so the closing animation can play first.
     /// </summary>
     IEnumerator InactiveWindow (GameObject window) {
-        yield return new WaitForSeconds (0.2f);
+        yield return new WaitForSeconds (Constants.CLOSE_WIN_WAIT);
         window.SetActive (false);
     }
 

@@ -261,22 +261,22 @@ public class PauseManager : MonoBehaviour {
 
         // Each caption reads a fixed index of GameManager.I18N; those indices must exist in the
         // loaded language table or this throws.
-        pauseCaption.text = GameManager.I18N[12].ToString();
-        continueCaption.text = GameManager.I18N[13].ToString();
-        restartCaption.text = GameManager.I18N[14].ToString();
-        exitCaption.text = GameManager.I18N[15].ToString();
+        pauseCaption.text = GameManager.I18N[Messages.PAUSED].ToString();
+        continueCaption.text = GameManager.I18N[Messages.CONTINUE].ToString();
+        restartCaption.text = GameManager.I18N[Messages.RESTART].ToString();
+        exitCaption.text = GameManager.I18N[Messages.EXIT].ToString();
 
-        musicCaption.text = GameManager.I18N[3].ToString();
-        effectsCaption.text = GameManager.I18N[4].ToString();
+        musicCaption.text = GameManager.I18N[Messages.MUSIC_VOLUME].ToString();
+        effectsCaption.text = GameManager.I18N[Messages.EFFECTS_VOLUME].ToString();
 
-        controlCaption.text = GameManager.I18N[6].ToString();
-        touchCaption.text = GameManager.I18N[7].ToString();
-        joyCaption.text = GameManager.I18N[8].ToString();
-        gyroCaption.text = GameManager.I18N[9].ToString();
-        buttonsCaption.text = GameManager.I18N[20].ToString();
+        controlCaption.text = GameManager.I18N[Messages.CONTROL_TYPE].ToString();
+        touchCaption.text = GameManager.I18N[Messages.TOUCHPAD].ToString();
+        joyCaption.text = GameManager.I18N[Messages.JOYSTICK].ToString();
+        gyroCaption.text = GameManager.I18N[Messages.GYROSCOPE].ToString();
+        buttonsCaption.text = GameManager.I18N[Messages.BUTTONS].ToString();
 
-        leftCaption.text = GameManager.I18N[18].ToString();
-        rightCaption.text = GameManager.I18N[19].ToString();
+        leftCaption.text = GameManager.I18N[Messages.LEFT].ToString();
+        rightCaption.text = GameManager.I18N[Messages.RIGHT].ToString();
     }
 
     /// <summary>
@@ -388,18 +388,18 @@ public class PauseManager : MonoBehaviour {
 
     /// <summary>
     /// Only the control set for the current input type is toggled: 2 is the joystick, 4 the
-    /// buttons, 1 the gyroscope spot and line. Any other type toggles nothing.
+    /// buttons, 1 the touch spot and line. Any other type toggles nothing.
     /// </summary>
     public void EnableAllUI ( bool val ) {
 
         // Joystick input type
-        if(GM.GetInputType() == 2) {
+        if(GM.GetInputType() == Constants.INPUT_TYPE_JOYSTICK) {
             joyStick.SetActive(val);
         // Buttons input type
-        } else if(GM.GetInputType() == 4) {
+        } else if(GM.GetInputType() == Constants.INPUT_TYPE_BUTTONS) {
             buttons.SetActive(val);
-        // Gyroscope input type
-        } else if (GM.GetInputType() == 1) {
+        // Touch input type
+        } else if (GM.GetInputType() == Constants.INPUT_TYPE_TOUCH) {
             directionalSpot.SetActive(val);
             directionLine.SetActive(val);
         }
@@ -467,7 +467,7 @@ public class PauseManager : MonoBehaviour {
         foods.SetActive(false);
 
         // Each opening of the map costs 10 through the player's health script.
-        playerHealth.DecreaseMap(10f);
+        playerHealth.DecreaseMap(Constants.MAP_DELTA);
 
         mapEffect.SetActive(true);
 

@@ -144,10 +144,10 @@ public class PhotoCamera : MonoBehaviour {
 		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + filename);            
 		
 		intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
-		string shareText = GameManager.I18N [47].ToString().Replace("[HASHTAG]", "#hedgehoggoeshome")
+		string shareText = GameManager.I18N [Messages.SHARE_MSG].ToString().Replace("[HASHTAG]", "#hedgehoggoeshome")
 			+ "http://play.google.com/store/apps/details?id=com.example.game";
 		
-		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), GameManager.I18N[1].ToString());
+		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), GameManager.I18N[Messages.GAME_NAME].ToString());
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareText);
 		intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 		AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

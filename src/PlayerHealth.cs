@@ -183,7 +183,7 @@ public class PlayerHealth : MonoBehaviour
         StartCoroutine(camFly.ShowDeath(0));
         StartCoroutine(DeathSound(1f));
         playerAnim.SetBool(hash.deathBool, true);
-        if (enemy == 2)
+        if (enemy == Constants.ENEMY_BEAR)
         {
             StartCoroutine(StartDust(2.6f));
         } else
@@ -220,7 +220,7 @@ public class PlayerHealth : MonoBehaviour
 
         yield return new WaitForSeconds(delayTime);
         pauseManager.EnableAllUI(false);
-        GM.gameResult = 2;
+        GM.gameResult = Constants.RESULT_FAIL;
         SceneManager.LoadScene("GameOver");
     }
 

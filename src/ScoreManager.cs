@@ -33,7 +33,7 @@ public class ScoreManager : MonoBehaviour
 	{
 		// Read in Start, not Awake, so the localized table is read one step later than the other
 		// references.
-		scoreTextString = GameManager.I18N [39].ToString ();	
+		scoreTextString = GameManager.I18N [Messages.SCORE].ToString ();	
 		setCurrentScore ();
 	}		
 

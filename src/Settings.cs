@@ -31,11 +31,11 @@ public class Settings : MonoBehaviour
 	{
 		// Slider range is -80 to 0, so the stored volume is in decibels, where -80 is silent and 0
 		// is full level.
-		musicSlider.minValue = -80.0f;
-		musicSlider.maxValue = 0.0f	;
+		musicSlider.minValue = Constants.MIN_VOLUME;
+		musicSlider.maxValue = Constants.MAX_VOLUME;
 
-		sfxSlider.minValue = -80.0f	;
-		sfxSlider.maxValue = 0.0f	;
+		sfxSlider.minValue = Constants.MIN_VOLUME;
+		sfxSlider.maxValue = Constants.MAX_VOLUME;
 
 
 		musicSlider.value = GM.GetMusicVolume();
@@ -44,7 +44,7 @@ public class Settings : MonoBehaviour
 
 		// Only the toggle for the stored type is turned on. For touch and gyro the side toggles
 		// are also disabled, because the side only applies to joystick and buttons.
-		if (GM.GetInputType () == 3) 
+		if (GM.GetInputType () == Constants.INPUT_TYPE_GYRO) 
 		{
 			gyroToggle.isOn = true;
 			touchToggle.isOn = false;
@@ -54,7 +54,7 @@ public class Settings : MonoBehaviour
 			Utilz.EnableToggle (leftToggle, false);
 			Utilz.EnableToggle (rightToggle, false);
 		}
-		else if (GM.GetInputType () == 1) 
+		else if (GM.GetInputType () == Constants.INPUT_TYPE_TOUCH) 
 		{
 			gyroToggle.isOn = false;
 			touchToggle.isOn = true;
@@ -64,14 +64,14 @@ public class Settings : MonoBehaviour
 			Utilz.EnableToggle (leftToggle, false);
 			Utilz.EnableToggle (rightToggle, false);
 		}
-		else if (GM.GetInputType () == 2) 
+		else if (GM.GetInputType () == Constants.INPUT_TYPE_JOYSTICK) 
 		{
 			gyroToggle.isOn = false;
 			touchToggle.isOn = false;
 			joystickToggle.isOn = true;
 			buttonsToggle.isOn = false;
 		}
-		else if (GM.GetInputType () == 4 )
+		else if (GM.GetInputType () == Constants.INPUT_TYPE_BUTTONS)
 		{
 			gyroToggle.isOn = false;
 			touchToggle.isOn = false;
@@ -82,17 +82,17 @@ public class Settings : MonoBehaviour
 
 		// The side toggles are set only for joystick or buttons. For other types they stay at
 		// their scene defaults.
-		if (GM.GetInputPosition () == 1) 
+		if (GM.GetInputPosition () == Constants.INPUT_POS_RIGHT) 
 		{
-			if (GM.GetInputType () == 2 || GM.GetInputType () == 4) 
+			if (GM.GetInputType () == Constants.INPUT_TYPE_JOYSTICK || GM.GetInputType () == Constants.INPUT_TYPE_BUTTONS) 
 			{
 				rightToggle.isOn = true;
 				leftToggle.isOn = false;
 			}
 		}
-		else if (GM.GetInputPosition () == 2) 
+		else if (GM.GetInputPosition () == Constants.INPUT_POS_LEFT) 
 		{
-			if (GM.GetInputType () == 2 || GM.GetInputType () == 4) 
+			if (GM.GetInputType () == Constants.INPUT_TYPE_JOYSTICK || GM.GetInputType () == Constants.INPUT_TYPE_BUTTONS) 
 			{
 				rightToggle.isOn = false;
 				leftToggle.isOn = true;
@@ -146,7 +146,7 @@ public class Settings : MonoBehaviour
 	{
 		if (touchToggle.isOn) 
 		{
-			GM.SetInputType (1);
+			GM.SetInputType (Constants.INPUT_TYPE_TOUCH);
 
 			Utilz.EnableToggle (leftToggle, false);
 			Utilz.EnableToggle (rightToggle, false);
@@ -159,7 +159,7 @@ public class Settings : MonoBehaviour
 	{
 		if (gyroToggle.isOn) 
 		{
-			GM.SetInputType (3);
+			GM.SetInputType (Constants.INPUT_TYPE_GYRO);
 
 			Utilz.EnableToggle (leftToggle, false);
 			Utilz.EnableToggle (rightToggle, false);
@@ -172,7 +172,7 @@ public class Settings : MonoBehaviour
 	{
 		if (joystickToggle.isOn) 
 		{
-			GM.SetInputType (2);
+			GM.SetInputType (Constants.INPUT_TYPE_JOYSTICK);
 
 			Utilz.EnableToggle (leftToggle, true);
 			Utilz.EnableToggle (rightToggle, true);
@@ -186,7 +186,7 @@ public class Settings : MonoBehaviour
 	{
 		if (buttonsToggle.isOn) 
 		{
-			GM.SetInputType (4);
+			GM.SetInputType (Constants.INPUT_TYPE_BUTTONS);
 
 			Utilz.EnableToggle (leftToggle, true);
 			Utilz.EnableToggle (rightToggle, true);
@@ -204,7 +204,7 @@ public class Settings : MonoBehaviour
 	{
 		if (rightToggle.isOn) 
 		{
-			GM.SetInputPosition (1);
+			GM.SetInputPosition (Constants.INPUT_POS_RIGHT);
 		}
 	}
 
@@ -214,7 +214,7 @@ public class Settings : MonoBehaviour
 	{
 		if (leftToggle.isOn) 
 		{
-			GM.SetInputPosition (2);
+			GM.SetInputPosition (Constants.INPUT_POS_LEFT);
 		}
 	}
 }
