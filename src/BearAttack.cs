@@ -55,7 +55,7 @@ public class BearAttack : MonoBehaviour
     {
         AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
         // Only a walking bear attacks, so a bear that is striking or idle ignores the player.
-        bool walking = stateInfo.shortNameHash==hash.walkingState ? true : false;
+        bool walking = stateInfo.shortNameHash==hash.walkingState;
 
         if (other.gameObject == player && walking && !playerControl.isDead() && !triggered)
         {

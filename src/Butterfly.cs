@@ -39,7 +39,6 @@ public class Butterfly : MonoBehaviour
     private float minDiffX = 0.1f;
     private float minDiffZ = 0.7f;
 
-    private Vector3 zeroVector3 = new Vector3(0, 0, 0);
 
     private bool changeDirection;
 
@@ -114,7 +113,7 @@ public class Butterfly : MonoBehaviour
 
         if (curTime < switchInterval)
         {
-            curTime += 1.0f * Time.deltaTime;
+            curTime += Time.deltaTime;
         }
         else
         {
@@ -159,7 +158,7 @@ public class Butterfly : MonoBehaviour
     {
         if (!isMoving)
         {
-            rigid.velocity = zeroVector3;
+            rigid.velocity = Vector3.zero;
         }
         else
         {

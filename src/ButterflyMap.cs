@@ -34,7 +34,6 @@ public class ButterflyMap : MonoBehaviour {
 	/// </summary>
 	private float minDiffY = 0.7f;
 	private bool changeDirection;
-	private Vector3 zeroVector3 = new Vector3 (0, 0, 0);
 	private HashIDs hash;
 
 	void Awake () {
@@ -96,7 +95,7 @@ public class ButterflyMap : MonoBehaviour {
 		}
 
 		if (curTime < switchInterval) {
-			curTime += 1f * Time.deltaTime;
+			curTime += Time.deltaTime;
 		} else {
 			SetVelocity();
 			if (UnityEngine.Random.value > 0.5) {
@@ -145,7 +144,7 @@ public class ButterflyMap : MonoBehaviour {
 
 	void FixedUpdate () {
 		if (!isMoving) {
-			rigid.velocity = zeroVector3;
+			rigid.velocity = Vector3.zero;
 		} else {
 			rigid.velocity = velocity;
 			// Points the model's right axis opposite to travel, then resets tilt to 270 on X.

@@ -208,7 +208,6 @@ public class CameraFly : MonoBehaviour
 
 	void	MoveToPositionImmediately(Vector3 target, float distance, Vector3 rotation)				
 	{
-		Vector3 sourcePos = transform.position;
 
 
 		// Backs off along the current forward vector, before the new rotation is applied, so the

@@ -19,7 +19,6 @@ public class GameManager : MonoBehaviour
 	
 	public enum GameLoadStatus {Started, Success, Failed}
 
-	//VARIABLES FROM ORIGINAL FILE//
 	private float musicVolume;
 	private float sfxVolume;
 	private bool soundEnabled;
@@ -979,8 +978,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		if (PlayerPrefs.HasKey (LANGUAGE)) {
-			string lang = PlayerPrefs.GetString(LANGUAGE);
-			SetLanguage (lang);
+			SetLanguage (PlayerPrefs.GetString(LANGUAGE));
 		} else {
 			CheckAndSetSystemLanguage();
 		}

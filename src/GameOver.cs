@@ -92,8 +92,7 @@ public class GameOver : MonoBehaviour
 			failScr.SetActive(true);
 			audio.clip = fail;
 			
-			string cEvent = "levelFailed";
-			Analytics.CustomEvent(cEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("levelFailed", new Dictionary<string, object>
 			{
 				{ "levelNum", GM.currLevel }
 			});	
@@ -285,8 +284,7 @@ public class GameOver : MonoBehaviour
 		
 		Debug.Log("starsCount = "+starsCount);
 		
-		string cLevel = "levelFinished";
-		Analytics.CustomEvent(cLevel, new Dictionary<string, object>
+		Analytics.CustomEvent("levelFinished", new Dictionary<string, object>
 		{
 			{ "levelNum", this.cLevel },
 			{ "starsCount", starsCount }
@@ -327,8 +325,7 @@ public class GameOver : MonoBehaviour
 		if(cLevel == 1)				// beat first level
 		{
 			
-			string getCustomEvent = "beatLevel_1";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_1", new Dictionary<string, object>
 			{
 				{ "beatLevel_1", cLevel }
 			});
@@ -338,8 +335,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 2)				// beat second level
 		{
 			
-			string getCustomEvent = "beatLevel_2";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_2", new Dictionary<string, object>
 			{
 				{ "beatLevel_2", cLevel }
 			});
@@ -349,8 +345,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 3)				// beat third level
 		{
 			
-			string getCustomEvent = "beatLevel_3";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_3", new Dictionary<string, object>
 			{
 				{ "beatLevel_3", cLevel }
 			});
@@ -360,8 +355,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 4)				// beat fourth level
 		{
 			
-			string getCustomEvent = "beatLevel_4";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_4", new Dictionary<string, object>
 			{
 				{ "beatLevel_4", cLevel }
 			});
@@ -371,8 +365,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 5)
 		{
 			
-			string getCustomEvent = "beatLevel_5";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_5", new Dictionary<string, object>
 			{
 				{ "beatLevel_5", cLevel }
 			});
@@ -382,8 +375,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 6)
 		{
 			
-			string getCustomEvent = "beatLevel_6";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_6", new Dictionary<string, object>
 			{
 				{ "beatLevel_6", cLevel }
 			});
@@ -393,8 +385,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 7)
 		{
 			
-			string getCustomEvent = "beatLevel_7";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_7", new Dictionary<string, object>
 			{
 				{ "beatLevel_7", cLevel }
 			});
@@ -404,8 +395,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 8)
 		{
 			
-			string getCustomEvent = "beatLevel_8";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_8", new Dictionary<string, object>
 			{
 				{ "beatLevel_8", cLevel }
 			});
@@ -415,8 +405,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 9)
 		{
 			
-			string getCustomEvent = "beatLevel_9";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_9", new Dictionary<string, object>
 			{
 				{ "beatLevel_9", cLevel }
 			});
@@ -426,8 +415,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 10)
 		{
 			
-			string getCustomEvent = "beatLevel_10";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_10", new Dictionary<string, object>
 			{
 				{ "beatLevel_10", cLevel }
 			});
@@ -437,8 +425,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 11)
 		{
 			
-			string getCustomEvent = "beatLevel_11";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_11", new Dictionary<string, object>
 			{
 				{ "beatLevel_11", cLevel }
 			});
@@ -448,8 +435,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 12)
 		{
 			
-			string getCustomEvent = "beatLevel_12";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_12", new Dictionary<string, object>
 			{
 				{ "beatLevel_12", cLevel }
 			});
@@ -459,8 +445,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 13)
 		{
 			
-			string getCustomEvent = "beatLevel_13";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_13", new Dictionary<string, object>
 			{
 				{ "beatLevel_13", cLevel }
 			});
@@ -470,8 +455,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 14)
 		{
 			
-			string getCustomEvent = "beatLevel_14";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_14", new Dictionary<string, object>
 			{
 				{ "beatLevel_14", cLevel }
 			});
@@ -481,8 +465,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 15)
 		{
 			
-			string getCustomEvent = "beatLevel_15";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_15", new Dictionary<string, object>
 			{
 				{ "beatLevel_15", cLevel }
 			});
@@ -492,8 +475,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 16)
 		{
 			
-			string getCustomEvent = "beatLevel_16";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_16", new Dictionary<string, object>
 			{
 				{ "beatLevel_16", cLevel }
 			});
@@ -503,8 +485,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 17)
 		{
 			
-			string getCustomEvent = "beatLevel_17";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_17", new Dictionary<string, object>
 			{
 				{ "beatLevel_17", cLevel }
 			});
@@ -514,8 +495,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 18)
 		{
 			
-			string getCustomEvent = "beatLevel_18";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_18", new Dictionary<string, object>
 			{
 				{ "beatLevel_18", cLevel }
 			});
@@ -525,8 +505,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 19)
 		{
 			
-			string getCustomEvent = "beatLevel_19";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_19", new Dictionary<string, object>
 			{
 				{ "beatLevel_19", cLevel }
 			});
@@ -536,8 +515,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 20)
 		{
 			
-			string getCustomEvent = "beatLevel_20";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_20", new Dictionary<string, object>
 			{
 				{ "beatLevel_20", cLevel }
 			});
@@ -547,8 +525,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 21)
 		{
 			
-			string getCustomEvent = "beatLevel_21";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_21", new Dictionary<string, object>
 			{
 				{ "beatLevel_21", cLevel }
 			});
@@ -558,8 +535,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 22)
 		{
 			
-			string getCustomEvent = "beatLevel_22";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_22", new Dictionary<string, object>
 			{
 				{ "beatLevel_22", cLevel }
 			});
@@ -569,8 +545,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 23)
 		{
 			
-			string getCustomEvent = "beatLevel_23";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_23", new Dictionary<string, object>
 			{
 				{ "beatLevel_23", cLevel }
 			});
@@ -580,8 +555,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 24)
 		{
 			
-			string getCustomEvent = "beatLevel_24";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_24", new Dictionary<string, object>
 			{
 				{ "beatLevel_24", cLevel }
 			});
@@ -591,8 +565,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 25)
 		{
 			
-			string getCustomEvent = "beatLevel_25";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_25", new Dictionary<string, object>
 			{
 				{ "beatLevel_25", cLevel }
 			});
@@ -602,8 +575,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 26)
 		{
 			
-			string getCustomEvent = "beatLevel_26";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_26", new Dictionary<string, object>
 			{
 				{ "beatLevel_26", cLevel }
 			});
@@ -613,8 +585,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 27)
 		{
 			
-			string getCustomEvent = "beatLevel_27";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_27", new Dictionary<string, object>
 			{
 				{ "beatLevel_27", cLevel }
 			});
@@ -624,8 +595,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 28)
 		{
 			
-			string getCustomEvent = "beatLevel_28";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_28", new Dictionary<string, object>
 			{
 				{ "beatLevel_28", cLevel }
 			});
@@ -635,8 +605,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 29)
 		{
 			
-			string getCustomEvent = "beatLevel_29";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_29", new Dictionary<string, object>
 			{
 				{ "beatLevel_29", cLevel }
 			});
@@ -646,8 +615,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 30)
 		{
 			
-			string getCustomEvent = "beatLevel_30";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_30", new Dictionary<string, object>
 			{
 				{ "beatLevel_30", cLevel }
 			});
@@ -657,8 +625,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 31)
 		{
 			
-			string getCustomEvent = "beatLevel_31";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_31", new Dictionary<string, object>
 			{
 				{ "beatLevel_31", cLevel }
 			});
@@ -668,8 +635,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 32)
 		{
 			
-			string getCustomEvent = "beatLevel_32";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_32", new Dictionary<string, object>
 			{
 				{ "beatLevel_32", cLevel }
 			});
@@ -679,8 +645,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 33)
 		{
 			
-			string getCustomEvent = "beatLevel_33";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_33", new Dictionary<string, object>
 			{
 				{ "beatLevel_33", cLevel }
 			});
@@ -690,8 +655,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 34)
 		{
 			
-			string getCustomEvent = "beatLevel_34";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_34", new Dictionary<string, object>
 			{
 				{ "beatLevel_34", cLevel }
 			});
@@ -701,8 +665,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 35)
 		{
 			
-			string getCustomEvent = "beatLevel_35";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_35", new Dictionary<string, object>
 			{
 				{ "beatLevel_35", cLevel }
 			});
@@ -712,8 +675,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 36)
 		{
 			
-			string getCustomEvent = "beatLevel_36";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_36", new Dictionary<string, object>
 			{
 				{ "beatLevel_36", cLevel }
 			});
@@ -723,8 +685,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 37)
 		{
 			
-			string getCustomEvent = "beatLevel_37";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_37", new Dictionary<string, object>
 			{
 				{ "beatLevel_37", cLevel }
 			});
@@ -734,8 +695,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 38)
 		{
 			
-			string getCustomEvent = "beatLevel_38";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_38", new Dictionary<string, object>
 			{
 				{ "beatLevel_38", cLevel }
 			});
@@ -745,8 +705,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 39)
 		{
 			
-			string getCustomEvent = "beatLevel_39";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_39", new Dictionary<string, object>
 			{
 				{ "beatLevel_39", cLevel }
 			});
@@ -756,8 +715,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 40)
 		{
 			
-			string getCustomEvent = "beatLevel_40";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_40", new Dictionary<string, object>
 			{
 				{ "beatLevel_40", cLevel }
 			});
@@ -767,8 +725,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 41)
 		{
 			
-			string getCustomEvent = "beatLevel_41";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_41", new Dictionary<string, object>
 			{
 				{ "beatLevel_41", cLevel }
 			});
@@ -778,8 +735,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 42)
 		{
 			
-			string getCustomEvent = "beatLevel_42";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_42", new Dictionary<string, object>
 			{
 				{ "beatLevel_42", cLevel }
 			});
@@ -789,8 +745,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 43)
 		{
 			
-			string getCustomEvent = "beatLevel_43";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_43", new Dictionary<string, object>
 			{
 				{ "beatLevel_43", cLevel }
 			});
@@ -800,8 +755,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 44)
 		{
 			
-			string getCustomEvent = "beatLevel_44";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_44", new Dictionary<string, object>
 			{
 				{ "beatLevel_44", cLevel }
 			});
@@ -811,8 +765,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 45)
 		{
 			
-			string getCustomEvent = "beatLevel_45";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_45", new Dictionary<string, object>
 			{
 				{ "beatLevel_45", cLevel }
 			});
@@ -822,8 +775,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 46)
 		{
 			
-			string getCustomEvent = "beatLevel_46";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_46", new Dictionary<string, object>
 			{
 				{ "beatLevel_46", cLevel }
 			});
@@ -833,8 +785,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 47)
 		{
 			
-			string getCustomEvent = "beatLevel_47";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_47", new Dictionary<string, object>
 			{
 				{ "beatLevel_47", cLevel }
 			});
@@ -844,8 +795,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 48)
 		{
 			
-			string getCustomEvent = "beatLevel_48";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_48", new Dictionary<string, object>
 			{
 				{ "beatLevel_48", cLevel }
 			});
@@ -855,8 +805,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 49)
 		{
 			
-			string getCustomEvent = "beatLevel_49";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_49", new Dictionary<string, object>
 			{
 				{ "beatLevel_49", cLevel }
 			});
@@ -866,8 +815,7 @@ public class GameOver : MonoBehaviour
 		else if(cLevel == 50)
 		{
 			
-			string getCustomEvent = "beatLevel_50";
-			Analytics.CustomEvent(getCustomEvent, new Dictionary<string, object>
+			Analytics.CustomEvent("beatLevel_50", new Dictionary<string, object>
 			{
 				{ "beatLevel_50", cLevel }
 			});

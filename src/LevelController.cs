@@ -1274,7 +1274,7 @@ public class LevelController : MonoBehaviour {
 	{
 		Transform enemy = null;
 		
-		enemy = (Transform) 
+		enemy =
 			Transform.Instantiate(
 					//Initialization parameters
 				objectToInstantiate, 
@@ -1305,7 +1305,7 @@ public class LevelController : MonoBehaviour {
 				Transform parentObject
 		) 
 	{
-		Transform hintObj = (Transform) 
+		Transform hintObj =
 		Transform.Instantiate(
 				//Initialization parameters
 				objectToInstantiate, 
@@ -1333,7 +1333,7 @@ public class LevelController : MonoBehaviour {
 		// so the root keeps identity rotation. That child must exist, or Find returns null and the
 		// assignment throws.
 		if(coord.rotName == "self") {
-			go = (Transform) 
+			go =
 				Transform.Instantiate(
 					//Initialization parameters
 					objectToInstantiate, 
@@ -1341,7 +1341,7 @@ public class LevelController : MonoBehaviour {
 					Quaternion.Euler(coord.rotX, coord.rotY, coord.rotZ)
 				);
 		} else {
-			go = (Transform) 
+			go =
 			Transform.Instantiate(
 				//Initialization parameters
 				objectToInstantiate, 

@@ -584,7 +584,6 @@ public class PauseManager : MonoBehaviour {
     /// The serializer is always built for LevelData, so pObject must be a LevelData instance.
     /// </summary>
     private string SerializeObject(object pObject) {
-        string XmlizedString = null;
         MemoryStream memoryStream = new MemoryStream();
         XmlSerializer xs = new XmlSerializer(typeof(LevelData));
         // Encoding.UTF8 writes a byte order mark, and GetString below keeps it as the first
@@ -592,14 +591,12 @@ public class PauseManager : MonoBehaviour {
         XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8);
         xs.Serialize(xmlTextWriter, pObject);
         memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-        XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-        return XmlizedString;
+        return UTF8ByteArrayToString(memoryStream.ToArray());
     }
 
     string UTF8ByteArrayToString(Byte[] characters) {
         UTF8Encoding encoding = new UTF8Encoding();
-        String constructedString = encoding.GetString(characters);
-        return (constructedString);
+        return encoding.GetString(characters);
     }
 
     /// <summary>

@@ -74,9 +74,8 @@ public class PhotoCamera : MonoBehaviour {
 		playerControl.EnableCameraButton (false);
 		playerControl.EnableFaceCamera (false);
 
-		String eventName = "photo";
 		var eventParams = new Dictionary<string,object>{ { "levelNum", GM.currLevel } };
-		Analytics.CustomEvent(eventName, eventParams);
+		Analytics.CustomEvent("photo", eventParams);
 	}
 
 	void LateUpdate () {

@@ -104,11 +104,11 @@ public class PlaceRandomObjects : MonoBehaviour {
         Transform rotatee;
         if(!RotationNameExists(rotationName))
         {
-            instantiated = (Transform)Instantiate(objectToInstantiate, new Vector3(x, y, z), Quaternion.Euler(rotX, randomRot, rotZ));
+            instantiated = Instantiate(objectToInstantiate, new Vector3(x, y, z), Quaternion.Euler(rotX, randomRot, rotZ));
         }
         else
         {
-            instantiated = (Transform)Instantiate(objectToInstantiate, new Vector3(x, y, z), Quaternion.Euler(0, 0, 0));
+            instantiated = Instantiate(objectToInstantiate, new Vector3(x, y, z), Quaternion.Euler(0, 0, 0));
             rotatee = instantiated.Find(rotationName);
             rotatee.localRotation = Quaternion.Euler(rotX, randomRot, rotZ);
         }

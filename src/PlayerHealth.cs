@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using System;
 
 /// <summary>
 /// Tracks health, shield (defence), breath and map meters for the player. Meter fields stay public
@@ -174,7 +173,6 @@ public class PlayerHealth : MonoBehaviour
 
         while (time > 0 && playerControl.flying) 
         {
-            TimeSpan t = TimeSpan.FromSeconds(time);
             time--;
             yield return new WaitForSeconds(1.0f);
 
@@ -210,7 +208,7 @@ public class PlayerHealth : MonoBehaviour
     IEnumerator InstantiateAngel(float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
-        Transform localAngel = Instantiate(angel, transform.position, transform.rotation) as Transform;
+        Instantiate(angel, transform.position, transform.rotation);
     }
 
     /// <summary>
